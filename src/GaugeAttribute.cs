@@ -1,0 +1,19 @@
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Audio;
+using Microsoft.Xna.Framework.Content;
+using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework.GamerServices;
+using Microsoft.Xna.Framework.Input;
+using Microsoft.Xna.Framework.Storage;
+
+namespace SymphonyEngine
+{
+	/// <summary>
+	/// Side a gauge is anchored to.
+	/// </summary>
+	public enum GaugeAttribute
+	{
+		Left,
+		Right
+	}
+}

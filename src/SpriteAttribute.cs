@@ -1,0 +1,21 @@
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Audio;
+using Microsoft.Xna.Framework.Content;
+using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework.GamerServices;
+using Microsoft.Xna.Framework.Input;
+using Microsoft.Xna.Framework.Storage;
+
+namespace SymphonyEngine
+{
+	/// <summary>
+	/// Sprite flipping; AllReverse flips both axes.
+	/// </summary>
+	public enum SpriteAttribute
+	{
+		None,
+		HorizontalReverse,
+		VerticalReverse,
+		AllReverse
+	}
+}
