@@ -54,23 +54,23 @@ namespace SymphonyEngine
 
 			statePressed = 0;
 			if (GamePad.GetState(playerIndex).DPad.Up == ButtonState.Pressed)
-				statePressed |= (int)InputButton.UP;
+				statePressed |= (int)InputButton.Up;
 			if (GamePad.GetState(playerIndex).DPad.Down == ButtonState.Pressed)
-				statePressed |= (int)InputButton.DOWN;
+				statePressed |= (int)InputButton.Down;
 			if (GamePad.GetState(playerIndex).DPad.Left == ButtonState.Pressed)
-				statePressed |= (int)InputButton.LEFT;
+				statePressed |= (int)InputButton.Left;
 			if (GamePad.GetState(playerIndex).DPad.Right == ButtonState.Pressed)
-				statePressed |= (int)InputButton.RIGHT;
+				statePressed |= (int)InputButton.Right;
 			// Stick deflection of 0.1 or more counts as a press; smaller values are treated as
 			// rest so drift does not register.
 			if (GamePad.GetState(playerIndex).ThumbSticks.Left.Y >= 0.1f)
-				statePressed |= (int)InputButton.UP;
+				statePressed |= (int)InputButton.Up;
 			if (GamePad.GetState(playerIndex).ThumbSticks.Left.Y <= -0.1f)
-				statePressed |= (int)InputButton.DOWN;
+				statePressed |= (int)InputButton.Down;
 			if (GamePad.GetState(playerIndex).ThumbSticks.Left.X <= -0.1f)
-				statePressed |= (int)InputButton.LEFT;
+				statePressed |= (int)InputButton.Left;
 			if (GamePad.GetState(playerIndex).ThumbSticks.Left.X >= 0.1f)
-				statePressed |= (int)InputButton.RIGHT;
+				statePressed |= (int)InputButton.Right;
 			if (GamePad.GetState(playerIndex).Buttons.A == ButtonState.Pressed)
 				statePressed |= (int)InputButton.A;
 			if (GamePad.GetState(playerIndex).Buttons.B == ButtonState.Pressed)
@@ -80,17 +80,17 @@ namespace SymphonyEngine
 			if (GamePad.GetState(playerIndex).Buttons.Y == ButtonState.Pressed)
 				statePressed |= (int)InputButton.Y;
 			if (GamePad.GetState(playerIndex).Buttons.LeftShoulder == ButtonState.Pressed)
-				statePressed |= (int)InputButton.L;
+				statePressed |= (int)InputButton.LeftShoulder;
 			if (GamePad.GetState(playerIndex).Buttons.RightShoulder == ButtonState.Pressed)
-				statePressed |= (int)InputButton.R;
+				statePressed |= (int)InputButton.RightShoulder;
 			if (GamePad.GetState(playerIndex).Buttons.LeftStick == ButtonState.Pressed)
-				statePressed |= (int)InputButton.L3;
+				statePressed |= (int)InputButton.LeftStick;
 			if (GamePad.GetState(playerIndex).Buttons.RightStick == ButtonState.Pressed)
-				statePressed |= (int)InputButton.R3;
+				statePressed |= (int)InputButton.RightStick;
 			if (GamePad.GetState(playerIndex).Buttons.Start == ButtonState.Pressed)
-				statePressed |= (int)InputButton.ST;
+				statePressed |= (int)InputButton.Start;
 			if (GamePad.GetState(playerIndex).Buttons.Back == ButtonState.Pressed)
-				statePressed |= (int)InputButton.SE;
+				statePressed |= (int)InputButton.Back;
 
 			// Bits set now but not last frame, so a held button reports down only on its first
 			// frame.

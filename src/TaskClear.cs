@@ -131,7 +131,7 @@ namespace SymphonyEngine
             gameCore.drawManager.DrawText(graphics, content, gameCore.effectSprite2D, gameCore.textureFont, 1280 - MARGIN_RIGHT - 32 - 144, MARGIN_TOP + 500 + 40, 24, 32, -6, Color.White, Color.DarkGray, totalScore.ToString("D8"));
 
             // タスクマネージャのフェード値を画面描画へ反映する。
-            if (gameCore.taskManager.GetStatus() != TaskManagerStatus.Stable)
+            if (gameCore.taskManager.GetStatus() != TaskManagerStatus.None)
             {
                 // フェード値を取得する。
                 byte fade = (byte)(gameCore.taskManager.GetFadeParam() * 255);

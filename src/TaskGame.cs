@@ -533,7 +533,7 @@ namespace SymphonyEngine
             #region フェードイン／フェードアウトの描画
 
             // フェードイン／フェードアウトの制御がOFFでないなら
-            if (gameCore.taskManager.GetStatus() != TaskManagerStatus.NONE)
+            if (gameCore.taskManager.GetStatus() != TaskManagerStatus.None)
             {
                 // フェード値からアルファ値を算出する
                 byte alpha = (byte)(gameCore.taskManager.GetFadeParam() * 255.0f);

@@ -99,7 +99,7 @@ namespace SymphonyEngine
             );
 
             // フェードの描画.
-            if (gameCore.taskManager.GetStatus() != TaskSequence.None)
+            if (gameCore.taskManager.GetStatus() != TaskManagerStatus.None)
             {
                 // The fade parameter is scaled from 0..1 to a byte alpha; for example, 1.0 gives
                 // 255, which is fully black.

@@ -17,6 +17,9 @@ namespace SymphonyEngine
         int fadeFrame;
         int fadeFrameCnt = 0;
 
+        // Elapsed game time of the current frame in seconds, set by Update.
+        public static double outValTimeSpan;
+
         //コンストラクタ
         public TaskManager(GraphicsDeviceManager graphics, ContentManager content, SoundBank soundBank, GameCore gameCore, TaskBase taskBoot, int fadeFrame)
         {
@@ -34,6 +37,8 @@ namespace SymphonyEngine
         //更新
         public TaskManagerReturnVal Update(GameTime gameTime, GraphicsDeviceManager graphics, ContentManager content, SoundBank soundBank, GameCore gameCore)
         {
+            outValTimeSpan = gameTime.ElapsedGameTime.TotalSeconds;
+
             //タスクの更新
             TaskReturnVal status_ret;
             if (taskCurrent != null)

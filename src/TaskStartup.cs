@@ -92,7 +92,7 @@ namespace SymphonyEngine
 			gameCore.drawManager.DrawText(graphics, content, gameCore.effectSprite2D, gameCore.textureFont, 1280 / 2 - (stringPressAnyButton.Length * 16) / 2, 540, 20, 32, -4, Color.White, Color.White, stringPressAnyButton);
 
 			// フェード
-			if (gameCore.taskManager.GetStatus() != TaskManager.Status.Normal)
+			if (gameCore.taskManager.GetStatus() != TaskManagerStatus.None)
 			{
 				byte alpha = (byte)(gameCore.taskManager.GetFadeParam() * 255.0f);
 				gameCore.drawManager.DrawFade(graphics, content, gameCore.effectColor, new Color((byte)0x00, (byte)0x00, (byte)0x00, alpha));

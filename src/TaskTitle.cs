@@ -277,7 +277,7 @@ namespace SymphonyEngine
             }
 
             // フェードの描画.
-            if (gameCore.taskManager.GetStatus() != TaskSequence.None)
+            if (gameCore.taskManager.GetStatus() != TaskManagerStatus.None)
             {
                 // A fade parameter of 0..1 maps to alpha 0..255; for example, 0.5 gives 127 after
                 // truncation.

@@ -44,10 +44,10 @@ namespace SymphonyEngine {
 			if (message == UserInterfaceMessage.Input) {
 				// Up sends Command 0, down sends Command 1; each also sends a Sound message, with
 				// param2 0 for up and 1 for down.
-				if (param1 == (int)InputButton.LeftStickUp) {
+				if (param1 == 0) {
 					SendMessage(UserInterfaceMessage.Command, 0, 0);
 					SendMessage(UserInterfaceMessage.Sound, 0, 0);
-				} else if (param1 == (int)InputButton.LeftStickDown) {
+				} else if (param1 == 1) {
 					SendMessage(UserInterfaceMessage.Command, 1, 0);
 					SendMessage(UserInterfaceMessage.Sound, 0, 1);
 				}
