@@ -266,6 +266,8 @@ namespace SymphonyEngine
 				textureUserinterfaceFrame	= content.Load<Texture2D>("Content/res/texture_userinterface_frame");
 				textureUserinterfaceCursor	= content.Load<Texture2D>("Content/res/texture_userinterface_cursor");
 				textureFont					= content.Load<Texture2D>("Content/res/texture_xnafont");
+				textureFontJp0				= content.Load<Texture2D>("Content/res/texture_fontJp0");
+				textureFontJpSet			= new Texture2D[] { textureFontJp0 };
 				textureVolumeRenderingNoise	= content.Load<Texture3D>("Content/res/texture_VolumeRenderingNoise");
 
 				effectColor					= content.Load<Effect>("Content/res/effect_color");
@@ -283,6 +285,10 @@ namespace SymphonyEngine
 				// The scenario is loaded through the content pipeline as a list of strings, so its
 				// build step must produce that exact type.
 				xmlScenario					= content.Load<List<string>>("Content/res/xml_scenario");
+
+				// The dictionary font maps each character to "textureID,u,v" in textureFontJpSet.
+				xmlFontJp					= content.Load<Dictionary<string, string>>("Content/res/xml_fontJp");
+				fontDictionary				= new FontDictionary(xmlFontJp);
 			}
 		}
 
