@@ -92,8 +92,6 @@ namespace SymphonyEngine
             {
                 // 待機時間を減少。
                 wait--;
-                // Bullets can still collide while waiting because CollisionCheck does not check
-                // wait.
                 return false;
             }
 
@@ -185,6 +183,12 @@ namespace SymphonyEngine
         /// <returns>コリジョン検査の結果。</returns>
         public override bool CollisionCheck(GameCore gameCore, GameObjectBase gameObject)
         {
+            // A waiting bullet is held and hidden, so it hits nothing.
+            if (wait > 0)
+            {
+                return false;
+            }
+
             // 距離チェック。
             float distance = GameObjectManager.Distance(this, gameObject);
             float collisionDistance = this.collision + gameObject.collision;

@@ -110,10 +110,9 @@ namespace SymphonyEngine {
 				attack_p2_1.Process(gameCore, gameCore.taskGame.arrayReserveEnemyAttack, attackScale, this, gameCore.taskGame.gameObjectPlayer);
 				attack_p2_2.Process(gameCore, gameCore.taskGame.arrayReserveEnemyAttack, attackScale, this, gameCore.taskGame.gameObjectPlayer);
 				bool processResult = attack_p3_1.Process(gameCore, gameCore.taskGame.arrayReserveEnemyAttack, attackScale, this, gameCore.taskGame.gameObjectPlayer);
-				// When a p3 pattern reports true it is re-armed; p3_1 is re-armed with a rank
-				// minimum of 9 rather than the 8 it starts with.
+				// When a p3 pattern reports true it is re-armed with the parameters it starts with.
 				if (processResult == true) {
-					attack_p3_1.SetParam(1, 0, 0.0f, gameCore.taskGame.Rank(9, 30), -5.0f, 30, 2.0f, attackOffset_p3_1, attackTransition_p3_1, Microsoft.Xna.Framework.Vector3.Zero);
+					attack_p3_1.SetParam(1, 0, 0.0f, gameCore.taskGame.Rank(8, 30), -5.0f, 30, 2.0f, attackOffset_p3_1, attackTransition_p3_1, Microsoft.Xna.Framework.Vector3.Zero);
 				}
 				processResult = attack_p3_2.Process(gameCore, gameCore.taskGame.arrayReserveEnemyAttack, attackScale, this, gameCore.taskGame.gameObjectPlayer);
 				if (processResult == true) {

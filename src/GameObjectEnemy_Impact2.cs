@@ -244,14 +244,14 @@ namespace SymphonyEngine
                     this,
                     gameCore.taskGame.gameObjectPlayer
                     );
-                // When the pattern reports a change it is reset with a fixed divide of 4, no
-                // longer scaled by Rank.
+                // When the pattern reports a change it is reset with the divide of its setup,
+                // scaled by Rank.
                 if (change)
                 {
                     attack1.SetParam(
                         0,              // 攻撃判定の発生フレーム
                         0.0f,           // 攻撃判定幅（時間）
-                        4,              // 攻撃分割数
+                        gameCore.taskGame.Rank(1, 4),   // 攻撃分割数
                         15,             // 発射口（弾の間隔をラジアン（360/n）で指定する）
                         0.0f,           // 発射口向き（変化量）
                         0,              // 向き変化加速度加算から設定変化までの遷移時間
@@ -274,7 +274,7 @@ namespace SymphonyEngine
                     attack2.SetParam(
                         0,              // 攻撃判定の発生フレーム
                         0.0f,           // 攻撃判定幅（時間）
-                        4,              // 攻撃分割数
+                        gameCore.taskGame.Rank(2, 8),   // 攻撃分割数
                         15,             // 発射口（弾の間隔をラジアン（360/n）で指定する）
                         0.0f,           // 発射口向き（変化量）
                         0,              // 向き変化加速度加算から設定変化までの遷移時間

@@ -403,13 +403,13 @@ namespace SymphonyEngine
             // ゲームオブジェクトリザーブの振り分け：敵攻撃
             int j;
             // Each queued shot goes to the worker list with the fewest items to balance thread
-            // load.
-            int index = 0;
-            // min is not recomputed after an Add, so within one frame the lists' growth is not
-            // seen; e.g. counts 5,3,4,6 send every queued shot to list 1.
-            int min = arrayEnemyAttack[0].Count;
+            // load; the counts are taken anew for each shot, so the lists' growth is seen.
+            int index;
+            int min;
             foreach (GameObjectBase gameObject in arrayReserveEnemyAttack)
             {
+                index = 0;
+                min = arrayEnemyAttack[0].Count;
                 for (j = 0; j < arrayEnemyAttack.Length; ++j) {
                     if (min > arrayEnemyAttack[j].Count) {
                         min = arrayEnemyAttack[j].Count;
@@ -617,15 +617,14 @@ namespace SymphonyEngine
         /// <returns>ループ数に応じた補正後の数値</returns>
         public int Rank(int min, int max)
         {
-            // Interpolates from min at loop 1 to max at loop 8 and later, e.g. Rank(32,64) gives
-            // 32, 36, ... 64. At loop 0 the factor is -1, giving a value below min such as
-            // Rank(32,64) = 28.
-            int loop = this.loop - 1;
+            // Interpolates from min on the first loop (loop 0) to max on the eighth and later, e.g.
+            // Rank(32,64) gives 32, 36, ... 64.
+            int loop = this.loop;
             if (loop > 7)
             {
                 loop = 7;
             }
-            // Integer division truncates toward zero; Rank(1,4) on loop 2 gives 3*1/7+1 = 1.
+            // Integer division truncates toward zero; Rank(1,4) on the second loop gives 3*1/7+1 = 1.
             return (max - min) * loop / 7 + min;
         }
 
@@ -637,7 +636,7 @@ namespace SymphonyEngine
         /// <returns>ループ数に応じた補正後の数値</returns>
         public float Rank(float min, float max)
         {
-            int loop = this.loop - 1;
+            int loop = this.loop;
             if (loop > 7)
             {
                 loop = 7;
