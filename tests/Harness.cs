@@ -44,7 +44,6 @@ namespace CrescendoSymphony.Tests
 		public GraphicsDevice Device { get { return Graphics.GraphicsDevice; } }
 		public SoundBank SoundBank { get { return Get<SoundBank>(Core, "soundBank"); } }
 		public TaskBase Current { get { return Get<TaskBase>(Core.taskManager, "taskCurrent"); } }
-		public TaskGame Game_ { get { return Core.taskGame; } }
 
 		/// <summary>
 		/// One frame as Game1 runs it: clear, update, draw.
