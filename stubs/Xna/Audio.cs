@@ -4,7 +4,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using Microsoft.Xna.Framework.Storage;
 
 namespace Microsoft.Xna.Framework.Audio
 {
@@ -17,7 +16,7 @@ namespace Microsoft.Xna.Framework.Audio
 	{
 		protected AudioFile(string settingsFile)
 		{
-			string path = Path.Combine(StorageContainer.TitleLocation, settingsFile);
+			string path = TitleLocation.Combine(settingsFile);
 			if (!File.Exists(path))
 			{
 				throw new FileNotFoundException("Audio file not found", path);

@@ -7,7 +7,21 @@ using System.IO;
 using System.Linq;
 using System.Xml.Linq;
 using Microsoft.Xna.Framework.Graphics;
-using Microsoft.Xna.Framework.Storage;
+
+namespace Microsoft.Xna.Framework
+{
+	/// <summary>
+	/// Relative file names are taken from the program's own folder, as XNA takes them from the
+	/// title's folder, so the game starts from any working directory.
+	/// </summary>
+	internal static class TitleLocation
+	{
+		public static string Combine(string relativePath)
+		{
+			return Path.Combine(AppContext.BaseDirectory, relativePath);
+		}
+	}
+}
 
 namespace Microsoft.Xna.Framework.Content
 {
@@ -50,7 +64,7 @@ namespace Microsoft.Xna.Framework.Content
 
 		string FindFile(string assetName)
 		{
-			string path = Path.Combine(StorageContainer.TitleLocation, RootDirectory, assetName);
+			string path = TitleLocation.Combine(Path.Combine(RootDirectory, assetName));
 			string directory = Path.GetDirectoryName(path);
 			string[] files = Directory.Exists(directory) ? Directory.GetFiles(directory, Path.GetFileName(path) + ".*") : new string[0];
 			if (files.Length == 0)

@@ -1,18 +1,9 @@
-// Stand-in for XNA 3.1: storage (Microsoft.Xna.Framework.Storage), only the title's folder.
-// Microsoft.Xna.Framework.Net and .Media are only named in using lines: each holds a placeholder.
-using System;
-
+// Stand-in for XNA 3.1: Microsoft.Xna.Framework.Storage, .Net and .Media, which the game only
+// names in using lines; each holds a placeholder.
 namespace Microsoft.Xna.Framework.Storage
 {
-	public class StorageContainer
+	internal class Placeholder
 	{
-		/// <summary>
-		/// The program's own folder, from which relative content and audio file names are taken.
-		/// </summary>
-		public static string TitleLocation
-		{
-			get { return AppContext.BaseDirectory; }
-		}
 	}
 }
 
