@@ -23,6 +23,11 @@ namespace CrescendoSymphony.Tests
 	/// </summary>
 	sealed class Harness : IDisposable
 	{
+		/// <summary>
+		/// A script that spawns nothing.
+		/// </summary>
+		public const string Quiet = "WaitFrame,100000";
+
 		public readonly Game Game = new Game();
 		public readonly GraphicsDeviceManager Graphics;
 		public readonly ContentManager Content;
@@ -124,6 +129,16 @@ namespace CrescendoSymphony.Tests
 				text.Append((char)(Math.Round(uv.Y * 16) * 16 + Math.Round(uv.X * 16)));
 			}
 			return text.ToString();
+		}
+
+		/// <summary>
+		/// A bullet that waits the given frames, then flies along +X.
+		/// </summary>
+		public GameObjectAttack Shot(Vector3 position, int wait, float speed)
+		{
+			GameObjectAttack shot = new GameObjectAttack();
+			shot.Initialize(Core, position, new Vector3(8, 8, 8), wait, 0.0f, speed, GameObjectAttackTransitionFunction.None, 0, 0.0f, 0.0f, Core.textureEnergyballR);
+			return shot;
 		}
 
 		public List<Cue> Cues(string name)

@@ -12,12 +12,10 @@ namespace CrescendoSymphony.Tests
 {
 	/// <summary>
 	/// Past the title: opening, game, clear, game over and sounds, through GameCore as Game1 joins
-	/// it. "WaitFrame,100000" is a script that spawns nothing.
+	/// it.
 	/// </summary>
 	public class PlayTests
 	{
-		const string Quiet = "WaitFrame,100000";
-
 		static void Hold(Harness h, GamePadState state, int frames)
 		{
 			GamePad.SetState(PlayerIndex.One, state);
@@ -37,13 +35,6 @@ namespace CrescendoSymphony.Tests
 		static Thread[] Workers(TaskGame game)
 		{
 			return Harness.Get<ThreadManager[]>(game, "threadEnemyAttack").Select(worker => Harness.Get<Thread>(worker, "thread")).ToArray();
-		}
-
-		static GameObjectAttack Shot(Harness h, Vector3 position, int wait, float speed)
-		{
-			GameObjectAttack shot = (GameObjectAttack)h.Core.taskGame.gameObjectCacheAttack.Get();
-			shot.Initialize(h.Core, position, new Vector3(8, 8, 8), wait, 0.0f, speed, GameObjectAttackTransitionFunction.None, 0, 0.0f, 0.0f, h.Core.textureEnergyballR);
-			return shot;
 		}
 
 		/// <summary>
@@ -90,7 +81,7 @@ namespace CrescendoSymphony.Tests
 		{
 			using (Harness h = new Harness())
 			{
-				h.ToGame(Quiet);
+				h.ToGame(Harness.Quiet);
 				GameObjectBase player = h.Core.taskGame.gameObjectPlayer;
 				Assert.Equal(new Vector3(-160, 0, 0), player.position);
 
@@ -115,7 +106,7 @@ namespace CrescendoSymphony.Tests
 		{
 			using (Harness h = new Harness())
 			{
-				h.ToGame(Quiet);
+				h.ToGame(Harness.Quiet);
 				Assert.Equal(384, PowerFill(h), 2);
 				h.Press(InputButton.A);
 				Assert.Single(h.Cues("vo_powerattack"));
@@ -136,7 +127,7 @@ namespace CrescendoSymphony.Tests
 		{
 			using (Harness h = new Harness())
 			{
-				h.ToGame(Quiet);
+				h.ToGame(Harness.Quiet);
 				for (int i = 0; i < 4; i++)
 				{
 					h.Press(InputButton.B);
@@ -152,7 +143,7 @@ namespace CrescendoSymphony.Tests
 		{
 			using (Harness h = new Harness())
 			{
-				h.ToGame(Quiet);
+				h.ToGame(Harness.Quiet);
 				GameObjectEnemy_ID0000 enemy = (GameObjectEnemy_ID0000)h.Core.taskGame.gameObjectCacheEnemy_ID0000.Get();
 				enemy.Initialize(h.Core, 3);
 				h.Core.taskGame.arrayReserveEnemy.Add(enemy);
@@ -177,14 +168,14 @@ namespace CrescendoSymphony.Tests
 		{
 			using (Harness h = new Harness())
 			{
-				h.ToGame(Quiet);
+				h.ToGame(Harness.Quiet);
 				GameObjectPlayer player = h.Core.taskGame.gameObjectPlayer;
 				h.Steps(120);
-				h.Core.taskGame.arrayReserveEnemyAttack.Add(Shot(h, player.position, 0, 0.0f));
+				h.Core.taskGame.arrayReserveEnemyAttack.Add(h.Shot(player.position, 0, 0.0f));
 				h.Steps(2);
 				Assert.Equal(4, player.GetLife());
 
-				h.Core.taskGame.arrayReserveEnemyAttack.Add(Shot(h, player.position, 0, 0.0f));
+				h.Core.taskGame.arrayReserveEnemyAttack.Add(h.Shot(player.position, 0, 0.0f));
 				h.Steps(110);
 				Assert.Equal(4, player.GetLife());
 				h.Steps(15);
@@ -209,13 +200,13 @@ namespace CrescendoSymphony.Tests
 		{
 			using (Harness h = new Harness())
 			{
-				h.ToGame(Quiet);
+				h.ToGame(Harness.Quiet);
 				Thread[] workers = Workers(h.Core.taskGame);
 				Assert.All(workers, worker => Assert.True(worker.IsAlive));
 				GameObjectAttack[] shots = new GameObjectAttack[4];
 				for (int i = 0; i < 4; i++)
 				{
-					shots[i] = Shot(h, new Vector3(0, 100, 0), 0, 2.0f);
+					shots[i] = h.Shot(new Vector3(0, 100, 0), 0, 2.0f);
 					h.Core.taskGame.arrayEnemyAttack[i].Add(shots[i]);
 				}
 				h.Step();
@@ -276,7 +267,7 @@ namespace CrescendoSymphony.Tests
 		{
 			using (Harness h = new Harness())
 			{
-				h.ToGame(Quiet);
+				h.ToGame(Harness.Quiet);
 				GameObjectPlayer player = h.Core.taskGame.gameObjectPlayer;
 				Harness.Set(h.Core.taskGame, "score", 4321);
 				for (int i = 0; i < 5; i++)

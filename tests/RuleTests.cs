@@ -11,8 +11,6 @@ namespace CrescendoSymphony.Tests
 	/// </summary>
 	public class RuleTests
 	{
-		const string Quiet = "WaitFrame,100000";
-
 		/// <summary>
 		/// Moves the enemy, unseen by TaskGame, and counts the enemy shots each Move queues.
 		/// </summary>
@@ -56,7 +54,7 @@ namespace CrescendoSymphony.Tests
 		{
 			using (Harness h = new Harness())
 			{
-				h.ToGame(Quiet);
+				h.ToGame(Harness.Quiet);
 				GameObjectEnemy_Boss boss = (GameObjectEnemy_Boss)h.Core.taskGame.gameObjectCacheEnemy_Boss.Get();
 				boss.Initialize(h.Core, 0);
 				List<int> shots = ShotsPerMove(h, boss, 2100);
@@ -73,8 +71,7 @@ namespace CrescendoSymphony.Tests
 			using (Harness h = new Harness())
 			{
 				GameObjectPlayer player = new GameObjectPlayer();
-				GameObjectAttack shot = new GameObjectAttack();
-				shot.Initialize(h.Core, player.position, new Vector3(8, 8, 8), 2, 0.0f, 0.0f, GameObjectAttackTransitionFunction.None, 0, 0.0f, 0.0f, null);
+				GameObjectAttack shot = h.Shot(player.position, 2, 0.0f);
 				Assert.False(shot.CollisionCheck(h.Core, player));
 				shot.Move(h.Core);
 				shot.Move(h.Core);
@@ -91,7 +88,7 @@ namespace CrescendoSymphony.Tests
 		{
 			using (Harness h = new Harness())
 			{
-				h.ToGame(Quiet);
+				h.ToGame(Harness.Quiet);
 				GameObjectEnemy_Impact2 enemy = (GameObjectEnemy_Impact2)h.Core.taskGame.gameObjectCacheEnemy_Impact2.Get();
 				enemy.Initialize(h.Core, 0);
 				List<int> shots = ShotsPerMove(h, enemy, 300);
@@ -107,13 +104,11 @@ namespace CrescendoSymphony.Tests
 		{
 			using (Harness h = new Harness())
 			{
-				h.ToGame(Quiet);
+				h.ToGame(Harness.Quiet);
 				h.Core.taskGame.arrayEnemyAttack[1].Add(new GameObjectAttack());
 				for (int i = 0; i < 7; i++)
 				{
-					GameObjectAttack shot = new GameObjectAttack();
-					shot.Initialize(h.Core, Vector3.Zero, new Vector3(8, 8, 8), 1000, 0.0f, 0.0f, GameObjectAttackTransitionFunction.None, 0, 0.0f, 0.0f, null);
-					h.Core.taskGame.arrayReserveEnemyAttack.Add(shot);
+					h.Core.taskGame.arrayReserveEnemyAttack.Add(h.Shot(Vector3.Zero, 1000, 0.0f));
 				}
 				h.Step();
 				Assert.All(h.Core.taskGame.arrayEnemyAttack, list => Assert.Equal(2, list.Count));
@@ -145,7 +140,7 @@ namespace CrescendoSymphony.Tests
 		{
 			using (Harness h = new Harness())
 			{
-				h.ToGame(Quiet);
+				h.ToGame(Harness.Quiet);
 				GameObjectEnemy_ID0001 enemy = (GameObjectEnemy_ID0001)h.Core.taskGame.gameObjectCacheEnemy_ID0001.Get();
 				enemy.Initialize(h.Core, 0);
 				h.Core.taskGame.arrayReserveEnemy.Add(enemy);
