@@ -404,12 +404,10 @@ namespace SymphonyEngine
             int j;
             // Each queued shot goes to the worker list with the fewest items to balance thread
             // load; the counts are taken anew for each shot, so the lists' growth is seen.
-            int index;
-            int min;
             foreach (GameObjectBase gameObject in arrayReserveEnemyAttack)
             {
-                index = 0;
-                min = arrayEnemyAttack[0].Count;
+                int index = 0;
+                int min = arrayEnemyAttack[0].Count;
                 for (j = 0; j < arrayEnemyAttack.Length; ++j) {
                     if (min > arrayEnemyAttack[j].Count) {
                         min = arrayEnemyAttack[j].Count;
