@@ -96,7 +96,8 @@ namespace SymphonyEngine
             ArrayList arrayReserveEnemy = gameCore.taskGame.arrayReserveEnemy;
 
 			// Commands that finish at once (audio, spawns, interval switches) chain within the
-			// same frame; only the waits set progressFlag and end the loop.
+			// same frame, and a line of no known command is skipped; only the waits set
+			// progressFlag and end the loop.
 			while (progressFlag == false)
 			{
 				// Checked before each command so a script ending right after an instant command
@@ -113,14 +114,14 @@ namespace SymphonyEngine
 					// 1, 0 over three frames.
 					if (this.commandVariable == -1)
 					{
-						// A parameter of 0 or less never reaches 0 by counting down, so the wait
-						// would not end; a missing parameter makes int.Parse throw.
+						// A parameter of 0 holds one frame, like 1; a missing parameter makes
+						// int.Parse throw.
 						this.commandVariable = int.Parse(this.scenarioData[this.scenarioCounter].param);
 					}
 					else
 					{
 						this.commandVariable--;
-						if(this.commandVariable == 0)
+						if(this.commandVariable <= 0)
 						{
 							this.commandVariable = -1;
 							this.scenarioCounter++;
@@ -169,6 +170,10 @@ namespace SymphonyEngine
 					// Ending the interval does not remove enemies it already spawned.
 					this.enemyInterval = false;
 					this.enemyIntervalWait = 0;
+					this.scenarioCounter++;
+				}
+				else
+				{
 					this.scenarioCounter++;
 				}
 			}

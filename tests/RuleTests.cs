@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Threading.Tasks;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 using SymphonyEngine;
@@ -129,6 +130,25 @@ namespace CrescendoSymphony.Tests
 				h.Step();
 				Assert.Equal(TaskManagerStatus.FadeOut, h.Core.taskManager.GetStatus());
 				Assert.InRange(h.Core.taskManager.GetFadeParam(), reached, reached + 2 / 60f);
+			}
+		}
+
+		/// <summary>
+		/// A blank or unknown script line is skipped, and WaitFrame,0 holds one frame like
+		/// WaitFrame,1.
+		/// </summary>
+		[Fact]
+		public void ScenarioSkipsUnknownLinesAndAZeroWaitHoldsOneFrame()
+		{
+			using (Harness h = new Harness())
+			{
+				h.ToGame(Harness.Quiet);
+				h.Core.xmlScenario = new List<string> { "", "Wait,5", "WaitFrame,0", "AudioPlay,bgm_stage" };
+				Scenario scenario = new Scenario();
+				Task<ScenarioReturnVal> first = Task.Run(() => scenario.Update(h.Core));
+				Assert.True(first.Wait(5000));
+				Assert.Equal(ScenarioReturnVal.Continue, first.Result);
+				Assert.Equal(ScenarioReturnVal.Finish, scenario.Update(h.Core));
 			}
 		}
 
