@@ -81,8 +81,9 @@ namespace SymphonyEngine
             //現在のフラグによって動作する
             if (status == TaskManagerStatus.FadeIn)
             {
-                // The transition ends only on exact equality with fadeFrame.
-                if (fadeFrameCnt == fadeFrame)
+                // The transition ends once the count reaches fadeFrame, or passes it after
+                // SetFadeFrame lowers it.
+                if (fadeFrameCnt >= fadeFrame)
                 {
                     fadeFrameCnt = 0;
                     status = TaskManagerStatus.None;
@@ -94,7 +95,7 @@ namespace SymphonyEngine
             }
             else if (status == TaskManagerStatus.FadeOut)
             {
-                if (fadeFrameCnt == fadeFrame)
+                if (fadeFrameCnt >= fadeFrame)
                 {
                     //現在タスク終了、次のタスクに切り替え
                     taskCurrent.End(graphics, content, soundBank, gameCore);

@@ -134,6 +134,30 @@ namespace CrescendoSymphony.Tests
 		}
 
 		/// <summary>
+		/// Fade frames lowered below the count reached end a fade-in, and end a fade-out with the
+		/// switch to the next task.
+		/// </summary>
+		[Fact]
+		public void LoweringTheFadeFramesMidFadeEndsTheFade()
+		{
+			using (Harness h = new Harness())
+			{
+				h.Steps(40);
+				h.Core.taskManager.SetFadeFrame(20);
+				h.Step();
+				Assert.Equal(TaskManagerStatus.None, h.Core.taskManager.GetStatus());
+
+				h.Core.taskManager.SetFadeFrame(60);
+				h.Press(InputButton.A);
+				h.Steps(40);
+				h.Core.taskManager.SetFadeFrame(20);
+				h.Step();
+				Assert.IsType<TaskTitle>(h.Current);
+				Assert.Equal(TaskManagerStatus.FadeIn, h.Core.taskManager.GetStatus());
+			}
+		}
+
+		/// <summary>
 		/// A blank or unknown script line is skipped, and WaitFrame,0 holds one frame like
 		/// WaitFrame,1.
 		/// </summary>
