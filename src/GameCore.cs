@@ -356,13 +356,15 @@ namespace SymphonyEngine
 			// MultiSampleQuality
 			quality = 0;
 			// On return, quality holds the number of quality levels the adapter reports for
-			// four-sample multisampling.
-			adapter.CheckDeviceMultiSampleType(DeviceType.Hardware, format, false, MultiSampleType.FourSamples, out quality);
-			pp.MultiSampleType    = MultiSampleType.FourSamples;
-			// Valid quality values run from 0 to the reported count minus one. For example, a
-			// count of 4 gives a quality of 3, the highest level. If four-sample multisampling is
-			// not supported, the count can be 0, and this sets -1.
-			pp.MultiSampleQuality = quality - 1;
+			// four-sample multisampling. Without four-sample support the device keeps its
+			// settings and is made without multisampling.
+			if (adapter.CheckDeviceMultiSampleType(DeviceType.Hardware, format, false, MultiSampleType.FourSamples, out quality))
+			{
+				pp.MultiSampleType    = MultiSampleType.FourSamples;
+				// Valid quality values run from 0 to the reported count minus one. For example, a
+				// count of 4 gives a quality of 3, the highest level.
+				pp.MultiSampleQuality = quality - 1;
+			}
 		}
 	}
 }

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using SymphonyEngine;
 using Xunit;
@@ -56,6 +57,33 @@ namespace CrescendoSymphony.Tests
 					game.RunOneFrame();
 				}
 				Assert.True(exiting);
+			}
+		}
+
+		/// <summary>
+		/// An adapter with four-sample multisampling gets it at its top quality; one without it
+		/// gets a device without multisampling.
+		/// </summary>
+		[Fact]
+		public void MultisamplingIsAskedForOnlyWhereTheAdapterOffersIt()
+		{
+			using (Harness h = new Harness())
+			{
+				Assert.Equal(MultiSampleType.FourSamples, h.Device.PresentationParameters.MultiSampleType);
+				Assert.Equal(0, h.Device.PresentationParameters.MultiSampleQuality);
+			}
+			GraphicsAdapter.SupportsFourSamples = false;
+			try
+			{
+				using (Harness h = new Harness())
+				{
+					Assert.Equal(MultiSampleType.None, h.Device.PresentationParameters.MultiSampleType);
+					Assert.Equal(0, h.Device.PresentationParameters.MultiSampleQuality);
+				}
+			}
+			finally
+			{
+				GraphicsAdapter.SupportsFourSamples = true;
 			}
 		}
 	}

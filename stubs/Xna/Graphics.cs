@@ -81,16 +81,19 @@ namespace Microsoft.Xna.Framework.Graphics
 	}
 
 	/// <summary>
-	/// The one adapter of the stand-in; it offers four-sample multisampling at one quality level.
+	/// The one adapter of the stand-in; it offers four-sample multisampling at one quality level
+	/// unless a test sets SupportsFourSamples to false.
 	/// </summary>
 	public class GraphicsAdapter
 	{
+		public static bool SupportsFourSamples = true;
+
 		public DisplayMode CurrentDisplayMode { get { return new DisplayMode(); } }
 
 		public bool CheckDeviceMultiSampleType(DeviceType deviceType, SurfaceFormat surfaceFormat, bool isFullScreen, MultiSampleType sampleType, out int qualityLevels)
 		{
-			qualityLevels = 1;
-			return true;
+			qualityLevels = SupportsFourSamples ? 1 : 0;
+			return SupportsFourSamples;
 		}
 	}
 
