@@ -299,15 +299,8 @@ namespace SymphonyEngine
 		/// </summary>
 		public void UnloadGraphicsContent(bool unloadAllContent)
 		{
-			// Only the audio objects are disposed here; the models, textures and effects are left
-			// to the content manager that loaded them.
-			if (unloadAllContent)
-			{
-				audioEngine.Dispose();
-				waveBank.Dispose();
-				audioBank.Dispose();
-				soundBank.Dispose();
-			}
+			// The models, textures and effects are left to the content manager that loaded them;
+			// the audio objects outlive a device reset and are disposed in OnExiting.
 		}
 
 		/// <summary>
@@ -342,6 +335,10 @@ namespace SymphonyEngine
 		public void OnExiting(object sender, EventArgs args)
 		{
 			taskManager.OnExiting();
+			audioEngine.Dispose();
+			waveBank.Dispose();
+			audioBank.Dispose();
+			soundBank.Dispose();
 		}
 
 		private void PreparingDeviceSettings(Object sender, PreparingDeviceSettingsEventArgs e)

@@ -311,6 +311,12 @@ namespace CrescendoSymphony.Tests
 				audio.RequestExecute(h.SoundBank);
 				Assert.True(Assert.Single(h.Cues("vo_damage1")).IsStopped);
 				Assert.Equal(3, h.SoundBank.Cues.Count);
+
+				// A device reset unloads and reloads the graphics; the audio engine runs on.
+				h.Core.UnloadGraphicsContent(true);
+				h.Core.LoadGraphicsContent(true);
+				h.Step();
+				Assert.True(Assert.Single(h.Cues("se_player_attack")).IsPlaying);
 			}
 		}
 	}

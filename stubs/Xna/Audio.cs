@@ -1,6 +1,7 @@
 // Stand-in for XNA 3.1: the XACT audio engine (Microsoft.Xna.Framework.Audio).
-// No sound plays. The engine and banks need their files, taken from the program's own folder;
-// a cue knows its name and whether it is playing or stopped.
+// No sound plays. The engine and banks need their files, taken from the program's own folder,
+// and the engine refuses to update once disposed; a cue knows its name and whether it is playing
+// or stopped.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -14,6 +15,8 @@ namespace Microsoft.Xna.Framework.Audio
 	/// </summary>
 	public abstract class AudioFile : IDisposable
 	{
+		public bool IsDisposed { get; private set; }
+
 		protected AudioFile(string settingsFile)
 		{
 			string path = TitleLocation.Combine(settingsFile);
@@ -25,6 +28,7 @@ namespace Microsoft.Xna.Framework.Audio
 
 		public void Dispose()
 		{
+			IsDisposed = true;
 		}
 	}
 
@@ -37,6 +41,10 @@ namespace Microsoft.Xna.Framework.Audio
 
 		public void Update()
 		{
+			if (IsDisposed)
+			{
+				throw new ObjectDisposedException("AudioEngine");
+			}
 		}
 	}
 
