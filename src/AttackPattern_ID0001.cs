@@ -176,7 +176,7 @@ namespace SymphonyEngine
                             position,
                             attackScale,
                             attackInterval * j,
-                            attackDirection + (360 / attackDivide) * i,
+                            attackDirection + (360.0f / attackDivide) * i,
                             speed - attackSpeedDecay * j,
                             GameObjectAttackTransitionFunction.Add,
                             attackTransitionFrame,

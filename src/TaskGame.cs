@@ -572,9 +572,9 @@ namespace SymphonyEngine
             // ループ数のインクリメント
             ++loop;
 
-            // Capped at 99 to fit the two-digit LOOP display.
-            if (loop > 99) {
-                loop = 99;
+            // Capped at 98, shown as LOOP=99, to fit the two-digit LOOP display.
+            if (loop > 98) {
+                loop = 98;
             }
         }
 
