@@ -93,13 +93,13 @@ namespace SymphonyEngine
             for (int j = 0; j < attackTime; j++)
             {
                 // 発射。
-                GameObjectAttack gameObjecAttack = (GameObjectAttack)gameCore.taskGame.gameObjectCacheAttack.Get();
-                if (gameObjecAttack != null)
+                GameObjectAttack gameObjectAttack = (GameObjectAttack)gameCore.taskGame.gameObjectCacheAttack.Get();
+                if (gameObjectAttack != null)
                 {
                     // The j-th bullet waits attackInterval*j frames and is slower by
                     // attackSpeedDecay*j, so a volley streams out in a line.
-                    gameObjecAttack.Initialize(gameCore, position, attackScale, (attackInterval * j), direction + gameCore.random.Next(-attackDirectionRange, attackDirectionRange), speed - attackSpeedDecay * j, GameObjectAttackTransitionFunction.None, 0, 0.0f, 0.0f, texture);
-                    arrayReserve.Add(gameObjecAttack);
+                    gameObjectAttack.Initialize(gameCore, position, attackScale, (attackInterval * j), direction + gameCore.random.Next(-attackDirectionRange, attackDirectionRange), speed - attackSpeedDecay * j, GameObjectAttackTransitionFunction.None, 0, 0.0f, 0.0f, texture);
+                    arrayReserve.Add(gameObjectAttack);
                 }
             }
 
@@ -111,19 +111,19 @@ namespace SymphonyEngine
                 for (int j = 0; j < attackTime; j++)
                 {
                     // 発射。
-                    GameObjectAttack gameObjecAttack = (GameObjectAttack)gameCore.taskGame.gameObjectCacheAttack.Get();
-                    if (gameObjecAttack != null)
+                    GameObjectAttack gameObjectAttack = (GameObjectAttack)gameCore.taskGame.gameObjectCacheAttack.Get();
+                    if (gameObjectAttack != null)
                     {
-                        gameObjecAttack.Initialize(gameCore, position, attackScale, (attackInterval * j), direction + (wideDirection * (i + 1)) + gameCore.random.Next(-attackDirectionRange, attackDirectionRange), speed - attackSpeedDecay * j, GameObjectAttackTransitionFunction.None, 0, 0.0f, 0.0f, texture);
-                        arrayReserve.Add(gameObjecAttack);
+                        gameObjectAttack.Initialize(gameCore, position, attackScale, (attackInterval * j), direction + (wideDirection * (i + 1)) + gameCore.random.Next(-attackDirectionRange, attackDirectionRange), speed - attackSpeedDecay * j, GameObjectAttackTransitionFunction.None, 0, 0.0f, 0.0f, texture);
+                        arrayReserve.Add(gameObjectAttack);
                     }
 
                     // 発射。
-                    gameObjecAttack = (GameObjectAttack)gameCore.taskGame.gameObjectCacheAttack.Get();
-                    if (gameObjecAttack != null)
+                    gameObjectAttack = (GameObjectAttack)gameCore.taskGame.gameObjectCacheAttack.Get();
+                    if (gameObjectAttack != null)
                     {
-                        gameObjecAttack.Initialize(gameCore, position, attackScale, (attackInterval * j), direction - (wideDirection * (i + 1)) + gameCore.random.Next(-attackDirectionRange, attackDirectionRange), speed - attackSpeedDecay * j, GameObjectAttackTransitionFunction.None, 0, 0.0f, 0.0f, texture);
-                        arrayReserve.Add(gameObjecAttack);
+                        gameObjectAttack.Initialize(gameCore, position, attackScale, (attackInterval * j), direction - (wideDirection * (i + 1)) + gameCore.random.Next(-attackDirectionRange, attackDirectionRange), speed - attackSpeedDecay * j, GameObjectAttackTransitionFunction.None, 0, 0.0f, 0.0f, texture);
+                        arrayReserve.Add(gameObjectAttack);
                     }
                 }
             }

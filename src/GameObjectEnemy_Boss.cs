@@ -155,10 +155,10 @@ namespace SymphonyEngine {
 				return false;
 			}
 			float distance = GameObjectManager.Distance(this, gameObject);
-			float d = this.collision + gameObject.collision;
+			float collisionDistance = this.collision + gameObject.collision;
 			// The distance helper is compared against the squared radius sum, so it must return a
 			// squared distance.
-			if (distance <= (d * d)) {
+			if (distance <= (collisionDistance * collisionDistance)) {
 				return true;
 			}
 			return false;
@@ -186,11 +186,11 @@ namespace SymphonyEngine {
 			}
 			// Each hit spark is tilted at a random angle of 15 to 164 degrees.
 			collisionEffectRotation.Z = gameCore.random.Next(15, 165);
-			GameObjectEffect_ID0001 effectOn = (GameObjectEffect_ID0001)gameCore.taskGame.gameObjectCacheEffect_ID0001.Get();
-			if (effectOn != null) {
+			GameObjectEffect_ID0001 gameObjectEffect = (GameObjectEffect_ID0001)gameCore.taskGame.gameObjectCacheEffect_ID0001.Get();
+			if (gameObjectEffect != null) {
 				// A spark lasts 20 frames and is placed where the bullet hit, not at the boss.
-				effectOn.Initialize(gameCore, gameObject.position, collisionEffectRotation, collisionEffectScaleFrom, collisionEffectScaleTo, Microsoft.Xna.Framework.Vector4.One, Microsoft.Xna.Framework.Vector4.One, 2 * 30 / 3, gameCore.textureEnergyballY);
-				gameCore.taskGame.arrayEffect.Add(effectOn);
+				gameObjectEffect.Initialize(gameCore, gameObject.position, collisionEffectRotation, collisionEffectScaleFrom, collisionEffectScaleTo, Microsoft.Xna.Framework.Vector4.One, Microsoft.Xna.Framework.Vector4.One, 2 * 30 / 3, gameCore.textureEnergyballY);
+				gameCore.taskGame.arrayEffect.Add(gameObjectEffect);
 			}
 			gameCore.taskGame.IncrementScore(10);
 			gameCore.taskGame.audioManager.RequestPlay("se_enemy_hit");

@@ -220,11 +220,11 @@ namespace SymphonyEngine
 			if (this.life == 0)
 			{
 				// effect
-				GameObjectEffect_ID0000 gameObjextEffect = (GameObjectEffect_ID0000)(gameCore.taskGame.gameObjectCacheEffect_ID0000.Get());
-				if (gameObjextEffect != null)
+				GameObjectEffect_ID0000 gameObjectEffect = (GameObjectEffect_ID0000)(gameCore.taskGame.gameObjectCacheEffect_ID0000.Get());
+				if (gameObjectEffect != null)
 				{
-					gameObjextEffect.Initialize(gameCore, this.position, this.effectScale, 0.0f, 0.0f, 240, gameCore.textureVolumeRenderingFlameB);
-					gameCore.taskGame.arrayEffect.Add(gameObjextEffect);
+					gameObjectEffect.Initialize(gameCore, this.position, this.effectScale, 0.0f, 0.0f, 240, gameCore.textureVolumeRenderingFlameB);
+					gameCore.taskGame.arrayEffect.Add(gameObjectEffect);
 				}
 
 				// my cache
@@ -243,14 +243,14 @@ namespace SymphonyEngine
 			{
 				// effect
 				this.collisionEffectRotation.Z = gameCore.random.Next(15, 165);
-				GameObjectEffect_ID0001 gameObjextEffect = (GameObjectEffect_ID0001)(gameCore.taskGame.gameObjectCacheEffect_ID0001.Get());
-				if (gameObjextEffect != null)
+				GameObjectEffect_ID0001 gameObjectEffect = (GameObjectEffect_ID0001)(gameCore.taskGame.gameObjectCacheEffect_ID0001.Get());
+				if (gameObjectEffect != null)
 				{
-					gameObjextEffect.Initialize(gameCore, gameObject.position, this.collisionEffectRotation,
+					gameObjectEffect.Initialize(gameCore, gameObject.position, this.collisionEffectRotation,
 						this.collisionEffectScaleFrom, this.collisionEffectScaleTo,
 						Vector4.One, Vector4.One,
 						20, gameCore.textureEnergyballY);
-					gameCore.taskGame.arrayEffect.Add(gameObjextEffect);
+					gameCore.taskGame.arrayEffect.Add(gameObjectEffect);
 				}
 
 				// score

@@ -278,11 +278,11 @@ namespace SymphonyEngine
             collisionEffectRotation.Z = gameCore.random.Next(15, 165);
 
             // エフェクトを設定する.
-            GameObjectEffect_ID0001 effect1 = (GameObjectEffect_ID0001)gameCore.taskGame.gameObjectCacheEffect_ID0001.Get();
-            if (effect1 != null)
+            GameObjectEffect_ID0001 gameObjectEffect = (GameObjectEffect_ID0001)gameCore.taskGame.gameObjectCacheEffect_ID0001.Get();
+            if (gameObjectEffect != null)
             {
-                effect1.Initialize(gameCore, gameObject.position, collisionEffectRotation, collisionEffectScaleFrom, collisionEffectScaleTo, Vector4.One, Vector4.One, 20, gameCore.textureEnergyballY);
-                gameCore.taskGame.arrayEffect.Add(effect1);
+                gameObjectEffect.Initialize(gameCore, gameObject.position, collisionEffectRotation, collisionEffectScaleFrom, collisionEffectScaleTo, Vector4.One, Vector4.One, 20, gameCore.textureEnergyballY);
+                gameCore.taskGame.arrayEffect.Add(gameObjectEffect);
             }
 
             // スコアを増加させる.

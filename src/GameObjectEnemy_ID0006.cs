@@ -43,12 +43,12 @@ namespace SymphonyEngine {
 		}
 
 		public void Initialize(GameCore gameCore, int sequenceNo) {
-			// Slot tables for sequenceNo 0..7: n staggers entry by 30 frames, h sets the vertical
-			// radius, v starts the first four on the far side at 180 degrees; any other slot
-			// number throws.
-			int[] n = new int[] { 0 * 30, 1 * 30, 2 * 30, 3 * 30, 0 * 30, 1 * 30, 2 * 30, 3 * 30 };
-			float[] h = new float[] { 120, 40, -40, -120, 120, 40, -40, -120 };
-			float[] v = new float[] { 180, 180, 180, 180, 0, 0, 0, 0 };
+			// Slot tables for sequenceNo 0..7: waitTable staggers entry by 30 frames, rangeTable
+			// sets the vertical radius, thetaTable starts the first four on the far side at 180
+			// degrees; any other slot number throws.
+			int[] waitTable = new int[] { 0 * 30, 1 * 30, 2 * 30, 3 * 30, 0 * 30, 1 * 30, 2 * 30, 3 * 30 };
+			float[] rangeTable = new float[] { 120, 40, -40, -120, 120, 40, -40, -120 };
+			float[] thetaTable = new float[] { 180, 180, 180, 180, 0, 0, 0, 0 };
 
 			position.X = 0;
 			position.Y = 0;
@@ -66,7 +66,7 @@ namespace SymphonyEngine {
 
 			drawAlpha = 0;
 
-			wait = 60 + n[sequenceNo];
+			wait = 60 + waitTable[sequenceNo];
 
 			frame = 0;
 
@@ -77,9 +77,9 @@ namespace SymphonyEngine {
 			center.Y = 0;
 			center.Z = 0;
 			range.X = 256;
-			range.Y = h[sequenceNo];
+			range.Y = rangeTable[sequenceNo];
 			range.Z = 0;
-			theta = v[sequenceNo];
+			theta = thetaTable[sequenceNo];
 			transition = 1;
 
 			// Shots are fired at a rank-scaled speed between 2 and 4.
@@ -122,8 +122,8 @@ namespace SymphonyEngine {
 				frame++;
 			}
 
-			// Y uses theta - 90, so theta 0 puts the enemy at (256, -h) and theta 180 at (-256,
-			// h).
+			// Y uses theta - 90, so theta 0 puts the enemy at (256, -range.Y) and theta 180 at
+			// (-256, range.Y).
 			position.X = (float)Math.Cos(MathHelper.ToRadians(theta)) * range.X + center.X;
 			position.Y = (float)Math.Sin(MathHelper.ToRadians(theta - 90.0f)) * range.Y + center.Y;
 			position.Z = 0;

@@ -265,13 +265,13 @@ namespace SymphonyEngine
             collisionEffectRotation.Z = gameCore.random.Next(15, 165);
             // The hit spark is tilted by a random 15–164 degrees about Z (Random.Next excludes the
             // upper bound).
-            GameObjectEffect_ID0001 gameObjectEffect_ID00001 = (GameObjectEffect_ID0001)gameCore.taskGame.gameObjectCacheEffect_ID0001.Get();
-            if (gameObjectEffect_ID00001 != null)
+            GameObjectEffect_ID0001 gameObjectEffect_ID0001 = (GameObjectEffect_ID0001)gameCore.taskGame.gameObjectCacheEffect_ID0001.Get();
+            if (gameObjectEffect_ID0001 != null)
             {
                 // Placed at the position of the object that hit, not at the enemy centre; it
                 // shrinks in X and grows in Y over 20 frames.
-                gameObjectEffect_ID00001.Initialize(gameCore, gameObject.position, collisionEffectRotation, collisionEffectScaleFrom, collisionEffectScaleTo, Vector4.One, Vector4.One, 20, gameCore.textureEnergyballY);
-                gameCore.taskGame.arrayEffect.Add(gameObjectEffect_ID00001);
+                gameObjectEffect_ID0001.Initialize(gameCore, gameObject.position, collisionEffectRotation, collisionEffectScaleFrom, collisionEffectScaleTo, Vector4.One, Vector4.One, 20, gameCore.textureEnergyballY);
+                gameCore.taskGame.arrayEffect.Add(gameObjectEffect_ID0001);
             }
 
             // スコアを加算。

@@ -126,25 +126,25 @@ namespace SymphonyEngine
         public static bool CollisionCheck(GameCore gameCore, GameObjectBase gameObject, ArrayList arrayGameObject)
         {
             bool result = false;
-            bool c1 = false;
-            bool c2 = false;
-            bool cr2 = false;
+            bool hitSelf = false;
+            bool hitTarget = false;
+            bool removeTarget = false;
 
-            GameObjectBase r = null;
+            GameObjectBase gameObjectRemove = null;
 
             // A hit needs both objects to agree. Only the first matching target is handled, and a
             // target is removed only when its own Collision returns true.
             foreach (GameObjectBase gameObjectTarget in arrayGameObject)
             {
-                c1 = gameObject.CollisionCheck(gameCore, gameObjectTarget);
-                c2 = gameObjectTarget.CollisionCheck(gameCore, gameObject);
-                if(c1 == true)
+                hitSelf = gameObject.CollisionCheck(gameCore, gameObjectTarget);
+                hitTarget = gameObjectTarget.CollisionCheck(gameCore, gameObject);
+                if(hitSelf == true)
                 {
-                    if (c2 == true)
+                    if (hitTarget == true)
                     {
                         gameObject.Collision(gameCore, gameObjectTarget);
-                        cr2 = gameObjectTarget.Collision(gameCore, gameObject);
-                        if (cr2 == true) r = gameObjectTarget;
+                        removeTarget = gameObjectTarget.Collision(gameCore, gameObject);
+                        if (removeTarget == true) gameObjectRemove = gameObjectTarget;
                         result = true;
 
                         break;
@@ -154,47 +154,47 @@ namespace SymphonyEngine
 
             // The removal is done after the loop so the list is not changed while it is being
             // enumerated.
-            if (r != null) arrayGameObject.Remove(r);
+            if (gameObjectRemove != null) arrayGameObject.Remove(gameObjectRemove);
 
             return result;
         }
         //---------------------------------------------------------------------
         public static void CollisionCheck(GameCore gameCore, ArrayList arrayGameObject1, ArrayList arrayGameObject2)
         {
-            bool flag1 = false;
-            bool flag2 = false;
+            bool hit1 = false;
+            bool hit2 = false;
             bool removeSelf = false;
             ArrayList arrayRemove = new ArrayList();
             arrayRemove.Clear();
 
-            GameObjectBase gameObjectr = null;
+            GameObjectBase gameObjectRemove = null;
             // Each object in the first list hits at most one object in the second list per call.
             // An object in either list is dropped when its own Collision returns true.
             foreach (GameObjectBase gameObject1 in arrayGameObject1)
             {
                 foreach (GameObjectBase gameObject2 in arrayGameObject2)
                 {
-                    flag1 = gameObject1.CollisionCheck(gameCore, gameObject2);
-                    flag2 = gameObject2.CollisionCheck(gameCore, gameObject1);
-                    if (flag1 == true && flag2 == true)
+                    hit1 = gameObject1.CollisionCheck(gameCore, gameObject2);
+                    hit2 = gameObject2.CollisionCheck(gameCore, gameObject1);
+                    if (hit1 == true && hit2 == true)
                     {
                         removeSelf = gameObject1.Collision(gameCore, gameObject2);
                         if(removeSelf) arrayRemove.Add(gameObject1);
 
                         removeSelf = gameObject2.Collision(gameCore, gameObject1);
-                        // The break leaves gameObjectr untouched, so a target matched earlier can
-                        // still be set and is removed again after this object.
+                        // The break leaves gameObjectRemove untouched, so a target matched earlier
+                        // can still be set and is removed again after this object.
                         if (removeSelf == false) break;
 
-                        gameObjectr = gameObject2;
+                        gameObjectRemove = gameObject2;
                         break;
                     }
 
                 }
                 
-                if (gameObjectr != null)
+                if (gameObjectRemove != null)
                 {
-                    arrayGameObject2.Remove(gameObjectr);
+                    arrayGameObject2.Remove(gameObjectRemove);
                 }
             }
 

@@ -81,10 +81,10 @@ namespace SymphonyEngine
                 for (int i = 0; i < this.scenarioData.Length; i++) {
                     // Each line is "command" or "command,param"; any other number of fields leaves
                     // param null.
-                    string[] tempString = ((string)gameCore.xmlScenario[i]).Split(new Char[] {','});
-                    this.scenarioData[i].command = tempString[0];
-                    if (tempString.Length == 2) {
-                        this.scenarioData[i].param = tempString[1];
+                    string[] fields = ((string)gameCore.xmlScenario[i]).Split(new Char[] {','});
+                    this.scenarioData[i].command = fields[0];
+                    if (fields.Length == 2) {
+                        this.scenarioData[i].param = fields[1];
                     } else {
                         this.scenarioData[i].param = null;
                     }

@@ -594,13 +594,13 @@ namespace SymphonyEngine
         public void IncrementScore(int score)
         {
             // 敵攻撃数に応じてボーナスが付く
-            int write = 10;
+            int bonus = 10;
             for (int i = 0; i < arrayEnemyAttack.Length; i++) {
-                write += (arrayEnemyAttack[i].Count);
+                bonus += (arrayEnemyAttack[i].Count);
             }
-            // Multiply before dividing keeps integer precision; score*write can overflow int only
+            // Multiply before dividing keeps integer precision; score*bonus can overflow int only
             // for very large inputs.
-            this.score += score * write / 10;
+            this.score += score * bonus / 10;
             // Cap matches the eight-digit SCORE display.
             if (this.score > 99999999) {
                 this.score = 99999999;

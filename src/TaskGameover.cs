@@ -71,8 +71,8 @@ namespace SymphonyEngine
             //フェード描画
             if(gameCore.taskManager.GetStatus() != TaskManagerStatus.None)
             {
-                byte val = (byte)(gameCore.taskManager.GetFadeParam() * 255);
-                    gameCore.drawManager.DrawFade(graphics, content, gameCore.effectColor, new Color(0, 0, 0, val));
+                byte alpha = (byte)(gameCore.taskManager.GetFadeParam() * 255);
+                    gameCore.drawManager.DrawFade(graphics, content, gameCore.effectColor, new Color(0, 0, 0, alpha));
             }
         }
 

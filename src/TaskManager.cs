@@ -40,21 +40,21 @@ namespace SymphonyEngine
             outValTimeSpan = gameTime.ElapsedGameTime.TotalSeconds;
 
             //タスクの更新
-            TaskReturnVal status_ret;
+            TaskReturnVal taskReturnVal;
             if (taskCurrent != null)
             {
-                status_ret = taskCurrent.Update(gameTime, graphics, content, soundBank, gameCore);
+                taskReturnVal = taskCurrent.Update(gameTime, graphics, content, soundBank, gameCore);
             }
             else
             {
                 // With no current task, the app exits. This happens after switching to a null
                 // taskNext.
-                status_ret = TaskReturnVal.ExitApp;
+                taskReturnVal = TaskReturnVal.ExitApp;
             }
 
             //タスクから戻り値が来たら開始、または終了のフラグを立てる
             //フェードイン中ならばフェードアウトに切り替える
-            if (status_ret == TaskReturnVal.ExitTask)
+            if (taskReturnVal == TaskReturnVal.ExitTask)
             {
                 if (status == TaskManagerStatus.FadeIn)
                 {
@@ -118,7 +118,7 @@ namespace SymphonyEngine
             }
 
             //タスクから終了フラグが来ていたら終了
-            if (status_ret == TaskReturnVal.ExitApp)
+            if (taskReturnVal == TaskReturnVal.ExitApp)
             {
                 return TaskManagerReturnVal.Exit;
             }

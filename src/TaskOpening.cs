@@ -111,8 +111,8 @@ namespace SymphonyEngine
             if (gameCore.taskManager.GetStatus() != TaskManagerStatus.None)
             {
                 // A fade parameter of 0..1 becomes a black overlay alpha of 0..255.
-                byte val = (byte)(gameCore.taskManager.GetFadeParam() * 255);
-                gameCore.drawManager.DrawFade(graphics, content, gameCore.effectColor, new Color(0, 0, 0, val));
+                byte alpha = (byte)(gameCore.taskManager.GetFadeParam() * 255);
+                gameCore.drawManager.DrawFade(graphics, content, gameCore.effectColor, new Color(0, 0, 0, alpha));
             }
         }
 
