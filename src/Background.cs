@@ -20,9 +20,9 @@ namespace SymphonyEngine {
 
 		public void Update(GameCore gameCore) {
 			Microsoft.Xna.Framework.Matrix matrixView = gameCore.taskGame.matrixView;
-			Microsoft.Xna.Framework.Matrix matrixProjection = gameCore.taskGame.matrixViewProjection;
+			Microsoft.Xna.Framework.Matrix matrixViewProjection = gameCore.taskGame.matrixViewProjection;
 			Microsoft.Xna.Framework.Matrix matrixWorld = Microsoft.Xna.Framework.Matrix.CreateTranslation(scroll);
-			matrixWorldViewProjection = matrixWorld * matrixProjection;
+			matrixWorldViewProjection = matrixWorld * matrixViewProjection;
 			matrixWorldView = matrixWorld * matrixView;
 			if (pointLightEnable == true) {
 				// rate runs from 1 down to 0 over the light's lifetime; colour fades with it while

@@ -160,8 +160,6 @@ namespace SymphonyEngine
             // ビュー逆行列を取得。
             Matrix matrixViewInverse = gameCore.taskGame.matrixViewInverse;
 
-            // トランスフォーム行列を作成する。
-            Matrix matrixTransform = GameObjectManager.Transform(this);
             // Same camera-facing world matrix as the hit effect; the rotation is reset to 0 in
             // Initialize.
             Matrix matrixWorld = Matrix.CreateScale(this.scale) * Matrix.CreateRotationY(MathHelper.ToRadians(this.rotation.Y)) * Matrix.CreateRotationX(MathHelper.ToRadians(this.rotation.X)) * Matrix.CreateRotationZ(MathHelper.ToRadians(this.rotation.Z));

@@ -172,8 +172,6 @@ namespace SymphonyEngine
             // ビュー逆行列を取得。
             Matrix matrixViewInverse = gameCore.taskGame.matrixViewInverse;
 
-            // トランスフォーム行列を作成する。
-            Matrix matrixTransform = GameObjectManager.Transform(this);
             // Scale and rotation are applied before the inverse view matrix, so the quad always
             // faces the camera (billboard).
             Matrix matrixWorld = Matrix.CreateScale(this.scale) * Matrix.CreateRotationY(MathHelper.ToRadians(this.rotation.Y)) * Matrix.CreateRotationX(MathHelper.ToRadians(this.rotation.X)) * Matrix.CreateRotationZ(MathHelper.ToRadians(this.rotation.Z));

@@ -198,12 +198,9 @@ namespace SymphonyEngine {
 		}
 
 		private void CalculateMatrix(GameCore gameCore) {
-			Microsoft.Xna.Framework.Matrix matrixView = gameCore.taskGame.matrixView;
-			// Despite its local name, this is the combined view-projection matrix, so the world
-			// matrix is multiplied by it alone.
-			Microsoft.Xna.Framework.Matrix matrixProjection = gameCore.taskGame.matrixViewProjection;
+			Microsoft.Xna.Framework.Matrix matrixViewProjection = gameCore.taskGame.matrixViewProjection;
 			Microsoft.Xna.Framework.Matrix matrixWorld = GameObjectManager.Transform(this);
-			matrixWorldViewProjection = matrixWorld * matrixProjection;
+			matrixWorldViewProjection = matrixWorld * matrixViewProjection;
 		}
 	}
 }

@@ -263,7 +263,6 @@ namespace SymphonyEngine
 		}
 		private void CalculateMatrix(GameCore gameCore)
 		{
-			Matrix matrixView = gameCore.taskGame.matrixView;
 			Matrix matrixViewProjection = gameCore.taskGame.matrixViewProjection;
 
 			Matrix matrixWorld = GameObjectManager.Transform(this);

@@ -275,11 +275,9 @@ namespace SymphonyEngine
 		}
 		private void CalculateMatrix(GameCore gameCore)
 		{
-			Matrix matrixView = gameCore.taskGame.matrixView;
 			Matrix matrixViewProjection = gameCore.taskGame.matrixViewProjection;
 
 			Matrix matrixWorld = GameObjectManager.Transform(this);
-			// Only the view-projection is used; the view matrix read above has no effect here.
 			matrixWorldViewProjection = matrixWorld * matrixViewProjection;
 
 			return;

@@ -243,7 +243,6 @@ namespace SymphonyEngine
 		/// </summary>
 		private void CalculateMatrix(GameCore gameCore)
 		{
-			Matrix matrixView				= gameCore.taskGame.matrixView;
 			Matrix matrixViewProjection		= gameCore.taskGame.matrixViewProjection;
 			Matrix world					= GameObjectManager.Transform(this);
 			matrixWorldViewProjection		= world * matrixViewProjection;

@@ -308,7 +308,6 @@ namespace SymphonyEngine
 		///////////////////////////////////////////////////
 		void CalculateMatrix(GameCore gameCore)
 		{
-			Matrix matrixView = gameCore.taskGame.matrixView;
 			Matrix matrixViewProjection = gameCore.taskGame.matrixViewProjection;
 
 			Matrix matrixTransform = GameObjectManager.Transform(this);

@@ -290,9 +290,6 @@ namespace SymphonyEngine
         /// <param name="gameCore">ゲーム全体を管理するゲームコアクラスのインスタンス。</param>
         private void CalculateMatrix(GameCore gameCore)
         {
-            // ビュー行列を取得する。
-            Matrix matrixView = gameCore.taskGame.matrixView;
-
             // ビュー射影行列を取得する。
             Matrix matrixViewProjection = gameCore.taskGame.matrixViewProjection;
 

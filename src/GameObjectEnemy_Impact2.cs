@@ -447,13 +447,13 @@ namespace SymphonyEngine
         private void CalculateMatrix(GameCore gameCore)
         {
             // ビュー*プロジェクション行列
-            Matrix matrixProjection = gameCore.taskGame.matrixViewProjection;
+            Matrix matrixViewProjection = gameCore.taskGame.matrixViewProjection;
 
             // ワールド行列
             Matrix matrixWorld = GameObjectManager.Transform(this);
 
             // ワールド*ビュー*プロジェクション行列
-            matrixWorldViewProjection = matrixWorld * matrixProjection;
+            matrixWorldViewProjection = matrixWorld * matrixViewProjection;
         }
         #endregion
     }

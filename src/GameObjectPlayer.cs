@@ -491,15 +491,13 @@ namespace SymphonyEngine
         }
 
         /// <summary>
-        /// projection here holds the combined view-projection, so world times it gives the full
-        /// transform used by Draw.
+        /// World times the combined view-projection gives the full transform used by Draw.
         /// </summary>
         private void CalculateMatrix(GameCore gameCore)
         {
-            Matrix view = gameCore.taskGame.matrixView;
-            Matrix projection = gameCore.taskGame.matrixViewProjection;
+            Matrix viewProjection = gameCore.taskGame.matrixViewProjection;
             Matrix world = GameObjectManager.Transform(this);
-            this.matrixWorldViewProjection = world * projection;
+            this.matrixWorldViewProjection = world * viewProjection;
         }
     }
 }
