@@ -93,7 +93,7 @@ namespace SymphonyEngine
             // The centre direction swings by up to attackDirectionRange degrees either side of
             // attackDirection. For example, with a range of 30 and theta at 90, the shot goes at
             // attackDirection + 30.
-            shotDirection = attackDirection + (float)(Math.Sin(MathHelper.ToRadians(attackDirectionTheta)) * (float)attackDirectionRange);
+            shotDirection = attackDirection + (float)(Math.Sin(MathHelper.ToRadians(attackDirectionTheta)) * attackDirectionRange);
             
             int inner;
 

@@ -99,8 +99,8 @@ namespace SymphonyEngine
             rotation.Z = direction;
 
             // 前進。
-            position.X += (float)Math.Cos((double)MathHelper.ToRadians(direction)) * speed;
-            position.Y += (float)Math.Sin((double)MathHelper.ToRadians(direction)) * speed;
+            position.X += (float)Math.Cos(MathHelper.ToRadians(direction)) * speed;
+            position.Y += (float)Math.Sin(MathHelper.ToRadians(direction)) * speed;
 
             // 画面外に出たかを判定するため、攻撃の最大スケールを算出して3D座標系の制限をセットする。
             float maxScale = scale.X;
@@ -132,13 +132,13 @@ namespace SymphonyEngine
                 else if (transitionFunction == GameObjectAttackTransitionFunction.Sin)
                 {
                     // Sin波は前進に対する角度の加算値を算出する。
-                    direction += transitionParam * (float)Math.Cos((double)MathHelper.ToRadians(transitionTheta));
+                    direction += transitionParam * (float)Math.Cos(MathHelper.ToRadians(transitionTheta));
                     transitionTheta += transitionSpeed;
                 }
                 else if (transitionFunction == GameObjectAttackTransitionFunction.Cos)
                 {
                     // Cos波は前進に対する角度の加算値を算出する。
-                    direction += transitionParam * (float)Math.Sin((double)MathHelper.ToRadians(transitionTheta));
+                    direction += transitionParam * (float)Math.Sin(MathHelper.ToRadians(transitionTheta));
                     transitionTheta += transitionSpeed;
                 }
             }

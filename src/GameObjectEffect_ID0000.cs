@@ -89,9 +89,9 @@ namespace SymphonyEngine
             if (speed > 0.0f)
             {
                 // 前進。
-                position.X += (float)Math.Cos((double)MathHelper.ToRadians(direction)) * speed;
+                position.X += (float)Math.Cos(MathHelper.ToRadians(direction)) * speed;
                 // direction is in degrees, with 0 along +X and 90 along +Y.
-                position.Y += (float)Math.Sin((double)MathHelper.ToRadians(direction)) * speed;
+                position.Y += (float)Math.Sin(MathHelper.ToRadians(direction)) * speed;
             }
 
             // ワールドビュー射影行列を計算。

@@ -85,7 +85,7 @@ namespace SymphonyEngine
         public override bool Move(GameCore gameCore)
         {
             // エフェクト用の時間カウンタを進める。
-            effectTime += 0.033333335f;
+            effectTime += 1.0f / 30.0f;
 
             // 開始前のウェイトを消化。
             if (wait > 0)

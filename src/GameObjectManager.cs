@@ -115,8 +115,6 @@ namespace SymphonyEngine
             GameCore gameCore,
             ArrayList arrayGameObject)
         {
-            ArrayList arrayRemove = new ArrayList();
-            arrayRemove.Clear();
             foreach (GameObjectBase gameObject in arrayGameObject)
             {
                 gameObject.Draw(graphics, content, gameCore);

@@ -300,7 +300,7 @@ namespace SymphonyEngine
             // 魔法陣
             Effect effectLightning = gameCore.effectLightning;
             effectLightning.Parameters["matViewProjection"].SetValue(this.matrixMagiccircle);
-            effectLightning.Parameters["base_Tex"].SetValue((Texture)gameCore.textureMagiccircleP);
+            effectLightning.Parameters["base_Tex"].SetValue(gameCore.textureMagiccircleP);
             effectLightning.Parameters["renderColor"].SetValue(Vector4.One);
             effectLightning.CurrentTechnique = effectLightning.Techniques["Lightning"];
             gameCore.drawManager.DrawModel(graphics, content, effectLightning, gameCore.modelSprite3D);
@@ -311,9 +311,9 @@ namespace SymphonyEngine
             // During the 60 frames after a non-fatal hit, a separate damage texture replaces the
             // animation.
             if (this.damageDisplay == true) {
-                effectTextureMap.Parameters["base_Tex"].SetValue((Texture)gameCore.texturePlayer5);
+                effectTextureMap.Parameters["base_Tex"].SetValue(gameCore.texturePlayer5);
             } else {
-                effectTextureMap.Parameters["base_Tex"].SetValue((Texture)(this.animationTexture[this.animationCell]));
+                effectTextureMap.Parameters["base_Tex"].SetValue(this.animationTexture[this.animationCell]);
             }
             effectTextureMap.CurrentTechnique = effectTextureMap.Techniques["TextureMap"];
             gameCore.drawManager.DrawModel(graphics, content, effectTextureMap, gameCore.modelSprite3D);
@@ -323,13 +323,13 @@ namespace SymphonyEngine
                 // Lightning
                 effectLightning = gameCore.effectLightning;
                 effectLightning.Parameters["matViewProjection"].SetValue(this.matrixMagicspell1);
-                effectLightning.Parameters["base_Tex"].SetValue((Texture)gameCore.textureMagicspellG);
+                effectLightning.Parameters["base_Tex"].SetValue(gameCore.textureMagicspellG);
                 effectLightning.Parameters["renderColor"].SetValue(this.magicspellColor);
                 effectLightning.CurrentTechnique = effectLightning.Techniques["Lightning"];
                 gameCore.drawManager.DrawModel(graphics, content, effectLightning, gameCore.modelRing);
 
                 effectLightning.Parameters["matViewProjection"].SetValue(this.matrixMagicspell2);
-                effectLightning.Parameters["base_Tex"].SetValue((Texture)gameCore.textureMagicspellG);
+                effectLightning.Parameters["base_Tex"].SetValue(gameCore.textureMagicspellG);
                 effectLightning.Parameters["renderColor"].SetValue(this.magicspellColor);
                 effectLightning.CurrentTechnique = effectLightning.Techniques["Lightning"];
                 gameCore.drawManager.DrawModel(graphics, content, effectLightning, gameCore.modelRing);

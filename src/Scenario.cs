@@ -81,7 +81,7 @@ namespace SymphonyEngine
                 for (int i = 0; i < this.scenarioData.Length; i++) {
                     // Each line is "command" or "command,param"; any other number of fields leaves
                     // param null.
-                    string[] fields = ((string)gameCore.xmlScenario[i]).Split(new Char[] {','});
+                    string[] fields = gameCore.xmlScenario[i].Split(new Char[] {','});
                     this.scenarioData[i].command = fields[0];
                     if (fields.Length == 2) {
                         this.scenarioData[i].param = fields[1];
@@ -234,7 +234,6 @@ namespace SymphonyEngine
         /// </summary>
         private void CommandEnemy_ID0000(GameCore gameCore)
         {
-            ArrayList arrayEnemy = gameCore.taskGame.arrayEnemy;
             ArrayList arrayReserveEnemy = gameCore.taskGame.arrayReserveEnemy;
 
             for (int i = 0; i < 7; i++) {
@@ -250,7 +249,6 @@ namespace SymphonyEngine
 
         private void CommandEnemy_ID0001(GameCore gameCore)
         {
-            ArrayList arrayEnemy = gameCore.taskGame.arrayEnemy;
             ArrayList arrayReserveEnemy = gameCore.taskGame.arrayReserveEnemy;
 
             for (int i = 0; i < 8; i++) {
@@ -264,7 +262,6 @@ namespace SymphonyEngine
 
         private void CommandEnemy_ID0002(GameCore gameCore)
         {
-            ArrayList arrayEnemy = gameCore.taskGame.arrayEnemy;
             ArrayList arrayReserveEnemy = gameCore.taskGame.arrayReserveEnemy;
 
             for (int i = 0; i < 8; i++) {
@@ -278,7 +275,6 @@ namespace SymphonyEngine
 
         private void CommandEnemy_ID0003(GameCore gameCore)
         {
-            ArrayList arrayEnemy = gameCore.taskGame.arrayEnemy;
             ArrayList arrayReserveEnemy = gameCore.taskGame.arrayReserveEnemy;
 
             for (int i = 0; i < 8; i++) {
@@ -292,7 +288,6 @@ namespace SymphonyEngine
 
         private void CommandEnemy_ID0004(GameCore gameCore)
         {
-            ArrayList arrayEnemy = gameCore.taskGame.arrayEnemy;
             ArrayList arrayReserveEnemy = gameCore.taskGame.arrayReserveEnemy;
 
             for (int i = 0; i < 8; i++) {
@@ -306,7 +301,6 @@ namespace SymphonyEngine
 
         private void CommandEnemy_ID0005(GameCore gameCore)
         {
-            ArrayList arrayEnemy = gameCore.taskGame.arrayEnemy;
             ArrayList arrayReserveEnemy = gameCore.taskGame.arrayReserveEnemy;
 
             for (int i = 0; i < 8; i++) {
@@ -320,7 +314,6 @@ namespace SymphonyEngine
 
         private void CommandEnemy_ID0006(GameCore gameCore)
         {
-            ArrayList arrayEnemy = gameCore.taskGame.arrayEnemy;
             ArrayList arrayReserveEnemy = gameCore.taskGame.arrayReserveEnemy;
 
             for (int i = 0; i < 8; i++) {
@@ -334,7 +327,6 @@ namespace SymphonyEngine
 
         private void CommandEnemy_ID0007(GameCore gameCore)
         {
-            ArrayList arrayEnemy = gameCore.taskGame.arrayEnemy;
             ArrayList arrayReserveEnemy = gameCore.taskGame.arrayReserveEnemy;
 
             for (int i = 0; i < 8; i++) {
@@ -351,7 +343,6 @@ namespace SymphonyEngine
         /// </summary>
         private void CommandEnemy_Impact1(GameCore gameCore)
 		{
-            ArrayList arrayEnemy = gameCore.taskGame.arrayEnemy;
             ArrayList arrayReserveEnemy = gameCore.taskGame.arrayReserveEnemy;
 
             GameObjectEnemy_Impact1 gameObjectEnemy = (GameObjectEnemy_Impact1)gameCore.taskGame.gameObjectCacheEnemy_Impact1.Get();
@@ -363,7 +354,6 @@ namespace SymphonyEngine
 
         private void CommandEnemy_Impact2(GameCore gameCore)
 		{
-            ArrayList arrayEnemy = gameCore.taskGame.arrayEnemy;
             ArrayList arrayReserveEnemy = gameCore.taskGame.arrayReserveEnemy;
 
 			GameObjectEnemy_Impact2 gameObjectEnemy = (GameObjectEnemy_Impact2)gameCore.taskGame.gameObjectCacheEnemy_Impact2.Get();
@@ -375,7 +365,6 @@ namespace SymphonyEngine
 
 		private void CommandEnemy_Boss(GameCore gameCore)
 		{
-            ArrayList arrayEnemy = gameCore.taskGame.arrayEnemy;
             ArrayList arrayReserveEnemy = gameCore.taskGame.arrayReserveEnemy;
 
 			GameObjectEnemy_Boss gameObjectEnemy = (GameObjectEnemy_Boss)gameCore.taskGame.gameObjectCacheEnemy_Boss.Get();

@@ -110,7 +110,7 @@ namespace SymphonyEngine
                     graphics,
                     content,
                     gameCore.effectColor,
-                    new Color((byte)0, (byte)0, (byte)0, alpha)
+                    new Color(0, 0, 0, alpha)
                 );
             }
         }

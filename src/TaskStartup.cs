@@ -95,7 +95,7 @@ namespace SymphonyEngine
 			if (gameCore.taskManager.GetStatus() != TaskManagerStatus.None)
 			{
 				byte alpha = (byte)(gameCore.taskManager.GetFadeParam() * 255.0f);
-				gameCore.drawManager.DrawFade(graphics, content, gameCore.effectColor, new Color((byte)0x00, (byte)0x00, (byte)0x00, alpha));
+				gameCore.drawManager.DrawFade(graphics, content, gameCore.effectColor, new Color(0, 0, 0, alpha));
 			}
 		}
 
