@@ -24,10 +24,7 @@ namespace SymphonyEngine
 		float drawAlpha;
 
 		Vector3 collisionEffectRotation = new Vector3(0.0f, 0.0f, 0.0f);
-		/// <summary>
-		/// 00f is the float zero.
-		/// </summary>
-		Vector3 collisionEffectScaleFrom = new Vector3(48.0f, 0.0f, 00f);
+		Vector3 collisionEffectScaleFrom = new Vector3(48.0f, 0.0f, 0.0f);
 		Vector3 collisionEffectScaleTo = new Vector3(0.0f, 128.0f, 0.0f);
 
 		int wait;

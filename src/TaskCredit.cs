@@ -41,7 +41,7 @@ namespace SymphonyEngine {
 			gameCore.drawManager.DrawSprite2D(graphics, content, gameCore.effectSprite2D, gameCore.textureCredit, 0, 0, 1280, 720, 0, 0, 1024, 1024, Microsoft.Xna.Framework.Graphics.Color.White, SpriteAttribute.None);
 			// A non-zero task-manager status means a fade is running; the fade parameter 0..1
 			// becomes black alpha 0..255, e.g. 0.5 gives 127.
-			if (gameCore.taskManager.GetStatus() != 0) {
+			if (gameCore.taskManager.GetStatus() != TaskManagerStatus.None) {
 				byte fadeAlpha = (byte)(gameCore.taskManager.GetFadeParam() * 255.0f);
 				gameCore.drawManager.DrawFade(graphics, content, gameCore.effectColor, new Microsoft.Xna.Framework.Graphics.Color(0, 0, 0, fadeAlpha));
 			}

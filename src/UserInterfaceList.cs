@@ -115,7 +115,7 @@ namespace SymphonyEngine {
 				// Input codes 4 and 5 send Command 0 with the chosen index and Command 1; they are
 				// handled before any movement.
 				if (param1 == 4) {
-					SendMessage(UserInterfaceMessage.Command, 0, select + display);
+					SendMessage(UserInterfaceMessage.Command, (int)ListCommand.Selected, select + display);
 					SendMessage(UserInterfaceMessage.Sound, 1, 0);
 				} else if (param1 == 5) {
 					SendMessage(UserInterfaceMessage.Command, 1, 0);
