@@ -1,3 +1,4 @@
+using System.Collections;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 
@@ -141,7 +142,7 @@ namespace SymphonyEngine
         /// <param name="attackScale">攻撃コリジョン</param>
         /// <param name="gameObjectFrom">攻撃者</param>
         /// <param name="gameObjectTo">攻撃対象</param>
-        public override void Attack(GameCore gameCore, System.Collections.ArrayList arrayReserve, Vector3 attackScale, GameObjectBase gameObjectFrom, GameObjectBase gameObjectTo)
+        public override void Attack(GameCore gameCore, ArrayList arrayReserve, Vector3 attackScale, GameObjectBase gameObjectFrom, GameObjectBase gameObjectTo)
         {
             // 攻撃オフセットに原点回転する行列を作成
             matrixTransform = 

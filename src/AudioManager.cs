@@ -1,12 +1,15 @@
+using System.Collections;
+using Microsoft.Xna.Framework.Audio;
+
 namespace SymphonyEngine {
 	/// <summary>
 	/// Keeps at most one live cue per name; requests are queued by name and applied together in
 	/// RequestExecute.
 	/// </summary>
 	public class AudioManager {
-		private System.Collections.Hashtable audio = new System.Collections.Hashtable();
-		private System.Collections.Hashtable requestPlay = new System.Collections.Hashtable();
-		private System.Collections.Hashtable requestStop = new System.Collections.Hashtable();
+		private Hashtable audio = new Hashtable();
+		private Hashtable requestPlay = new Hashtable();
+		private Hashtable requestStop = new Hashtable();
 
 		public AudioManager() {
 		}
@@ -21,10 +24,10 @@ namespace SymphonyEngine {
 		/// Restarts the cue from the beginning: any cue already playing under this name is stopped
 		/// and replaced, so a sound never overlaps itself.
 		/// </summary>
-		public void Play(Microsoft.Xna.Framework.Audio.SoundBank soundBank, string name) {
-			Microsoft.Xna.Framework.Audio.Cue cue = (Microsoft.Xna.Framework.Audio.Cue)audio[name];
+		public void Play(SoundBank soundBank, string name) {
+			Cue cue = (Cue)audio[name];
 			if (cue != null) {
-				cue.Stop(Microsoft.Xna.Framework.Audio.AudioStopOptions.Immediate);
+				cue.Stop(AudioStopOptions.Immediate);
 				audio.Remove(name);
 			}
 			cue = soundBank.GetCue(name);
@@ -32,18 +35,18 @@ namespace SymphonyEngine {
 			audio.Add(name, cue);
 		}
 
-		public void Stop(Microsoft.Xna.Framework.Audio.SoundBank soundBank, string name) {
-			Microsoft.Xna.Framework.Audio.Cue cue = (Microsoft.Xna.Framework.Audio.Cue)audio[name];
+		public void Stop(SoundBank soundBank, string name) {
+			Cue cue = (Cue)audio[name];
 			if (cue != null) {
-				cue.Stop(Microsoft.Xna.Framework.Audio.AudioStopOptions.Immediate);
+				cue.Stop(AudioStopOptions.Immediate);
 				audio.Remove(name);
 			}
 		}
 
-		public void Stop(Microsoft.Xna.Framework.Audio.SoundBank soundBank) {
-			foreach (System.Collections.DictionaryEntry entry in audio) {
-				Microsoft.Xna.Framework.Audio.Cue cue = (Microsoft.Xna.Framework.Audio.Cue)entry.Value;
-				cue.Stop(Microsoft.Xna.Framework.Audio.AudioStopOptions.Immediate);
+		public void Stop(SoundBank soundBank) {
+			foreach (DictionaryEntry entry in audio) {
+				Cue cue = (Cue)entry.Value;
+				cue.Stop(AudioStopOptions.Immediate);
 			}
 			audio.Clear();
 		}
@@ -67,11 +70,11 @@ namespace SymphonyEngine {
 		/// <summary>
 		/// Plays run before stops, so a name requested both ways in the same frame ends up stopped.
 		/// </summary>
-		public void RequestExecute(Microsoft.Xna.Framework.Audio.SoundBank soundBank) {
-			foreach (System.Collections.DictionaryEntry entry in requestPlay) {
+		public void RequestExecute(SoundBank soundBank) {
+			foreach (DictionaryEntry entry in requestPlay) {
 				Play(soundBank, (string)entry.Value);
 			}
-			foreach (System.Collections.DictionaryEntry entry in requestStop) {
+			foreach (DictionaryEntry entry in requestStop) {
 			    Stop(soundBank, (string)entry.Value);
 			}
 			requestPlay.Clear();

@@ -1,27 +1,31 @@
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Content;
+using Microsoft.Xna.Framework.Graphics;
+
 namespace SymphonyEngine {
 	/// <summary>
 	/// Scrolling normal-mapped background that can also show a fading point light, such as the
 	/// flash of a boss's death.
 	/// </summary>
 	public class Background {
-		private Microsoft.Xna.Framework.Vector3 renderLightPosition = new Microsoft.Xna.Framework.Vector3(100.0f, -100.0f, 100.0f);
-		private Microsoft.Xna.Framework.Vector3 renderEyePosition = new Microsoft.Xna.Framework.Vector3(0.0f, 0.0f, 100.0f);
-		private Microsoft.Xna.Framework.Vector3 pointLightPosition = new Microsoft.Xna.Framework.Vector3(0.0f, 0.0f, 0.0f);
-		private Microsoft.Xna.Framework.Vector3 pointLightPositionSet = new Microsoft.Xna.Framework.Vector3(0.0f, 0.0f, 0.0f);
-		private Microsoft.Xna.Framework.Vector4 pointLightColor = new Microsoft.Xna.Framework.Vector4(0.0f, 0.0f, 0.0f, 1.0f);
-		private Microsoft.Xna.Framework.Vector4 pointLightColorSet = new Microsoft.Xna.Framework.Vector4(0.0f, 0.0f, 0.0f, 1.0f);
-		private Microsoft.Xna.Framework.Matrix matrixWorldViewProjection;
-		private Microsoft.Xna.Framework.Matrix matrixWorldView;
-		private Microsoft.Xna.Framework.Vector3 scroll = new Microsoft.Xna.Framework.Vector3(0.0f, 0.0f, 0.0f);
+		private Vector3 renderLightPosition = new Vector3(100.0f, -100.0f, 100.0f);
+		private Vector3 renderEyePosition = new Vector3(0.0f, 0.0f, 100.0f);
+		private Vector3 pointLightPosition = new Vector3(0.0f, 0.0f, 0.0f);
+		private Vector3 pointLightPositionSet = new Vector3(0.0f, 0.0f, 0.0f);
+		private Vector4 pointLightColor = new Vector4(0.0f, 0.0f, 0.0f, 1.0f);
+		private Vector4 pointLightColorSet = new Vector4(0.0f, 0.0f, 0.0f, 1.0f);
+		private Matrix matrixWorldViewProjection;
+		private Matrix matrixWorldView;
+		private Vector3 scroll = new Vector3(0.0f, 0.0f, 0.0f);
 		private bool pointLightEnable;
 		private int pointLightFrame;
 		private int pointLightFrameCnt;
 		private float pointLightKc;
 
 		public void Update(GameCore gameCore) {
-			Microsoft.Xna.Framework.Matrix matrixView = gameCore.taskGame.matrixView;
-			Microsoft.Xna.Framework.Matrix matrixViewProjection = gameCore.taskGame.matrixViewProjection;
-			Microsoft.Xna.Framework.Matrix matrixWorld = Microsoft.Xna.Framework.Matrix.CreateTranslation(scroll);
+			Matrix matrixView = gameCore.taskGame.matrixView;
+			Matrix matrixViewProjection = gameCore.taskGame.matrixViewProjection;
+			Matrix matrixWorld = Matrix.CreateTranslation(scroll);
 			matrixWorldViewProjection = matrixWorld * matrixViewProjection;
 			matrixWorldView = matrixWorld * matrixView;
 			if (pointLightEnable == true) {
@@ -62,10 +66,10 @@ namespace SymphonyEngine {
 			}
 		}
 
-		public void Draw(Microsoft.Xna.Framework.GraphicsDeviceManager graphics, Microsoft.Xna.Framework.Content.ContentManager content, GameCore gameCore) {
-			Microsoft.Xna.Framework.Graphics.Texture2D textureBackground = gameCore.textureBackground;
-			Microsoft.Xna.Framework.Graphics.Texture2D textureBackgroundNormal = gameCore.textureBackgroundNormal;
-			Microsoft.Xna.Framework.Graphics.Effect effect = gameCore.effectBackgroundMap;
+		public void Draw(GraphicsDeviceManager graphics, ContentManager content, GameCore gameCore) {
+			Texture2D textureBackground = gameCore.textureBackground;
+			Texture2D textureBackgroundNormal = gameCore.textureBackgroundNormal;
+			Effect effect = gameCore.effectBackgroundMap;
 			effect.Parameters["matViewProjection"].SetValue(matrixWorldViewProjection);
 			effect.Parameters["matView"].SetValue(matrixWorldView);
 			effect.Parameters["fvLightPosition"].SetValue(renderLightPosition);
@@ -83,7 +87,7 @@ namespace SymphonyEngine {
 		/// A new light replaces any one still fading. frame must be above zero, or the rate divides
 		/// by zero.
 		/// </summary>
-		public void SetPointLight(Microsoft.Xna.Framework.Vector3 position, Microsoft.Xna.Framework.Vector4 color, int frame) {
+		public void SetPointLight(Vector3 position, Vector4 color, int frame) {
 			pointLightEnable = true;
 			pointLightFrame = frame;
 			pointLightFrameCnt = frame;

@@ -1,3 +1,7 @@
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Content;
+using Microsoft.Xna.Framework.Graphics;
+
 namespace SymphonyEngine {
 	/// <summary>
 	/// Boss enemy: fades in, bobs up and down in front of the player, fires seven attack patterns
@@ -10,21 +14,21 @@ namespace SymphonyEngine {
 		private int life;
 		private float theta;
 		private float transition;
-		private Microsoft.Xna.Framework.Vector3 attackScale = new Microsoft.Xna.Framework.Vector3(24.0f, 8.0f, 8.0f);
-		private Microsoft.Xna.Framework.Vector3 effectScale = new Microsoft.Xna.Framework.Vector3(200.0f, 200.0f, 200.0f);
-		private Microsoft.Xna.Framework.Vector4 renderColor = new Microsoft.Xna.Framework.Vector4(1.0f, 1.0f, 1.0f, 1.0f);
-		private Microsoft.Xna.Framework.Vector3 collisionEffectRotation = new Microsoft.Xna.Framework.Vector3(0.0f, 0.0f, 0.0f);
-		private Microsoft.Xna.Framework.Vector3 collisionEffectScaleFrom = new Microsoft.Xna.Framework.Vector3(48.0f, 0.0f, 0.0f);
-		private Microsoft.Xna.Framework.Vector3 collisionEffectScaleTo = new Microsoft.Xna.Framework.Vector3(0.0f, 128.0f, 0.0f);
-		private Microsoft.Xna.Framework.Vector4 pointLightColorDead = new Microsoft.Xna.Framework.Vector4(0.2166f, 0.4345f, 1.0f, 1.0f);
-		private Microsoft.Xna.Framework.Vector3 center = new Microsoft.Xna.Framework.Vector3(0.0f, 0.0f, 0.0f);
-		private Microsoft.Xna.Framework.Vector3 range = new Microsoft.Xna.Framework.Vector3(0.0f, 0.0f, 0.0f);
-		private Microsoft.Xna.Framework.Vector3 attackOffset_p1_2 = new Microsoft.Xna.Framework.Vector3(0.0f, 75.0f, 0.0f);
-		private Microsoft.Xna.Framework.Vector3 attackOffset_p1_3 = new Microsoft.Xna.Framework.Vector3(0.0f, -75.0f, 0.0f);
-		private Microsoft.Xna.Framework.Vector3 attackOffset_p3_1 = new Microsoft.Xna.Framework.Vector3(0.0f, 128.0f, 0.0f);
-		private Microsoft.Xna.Framework.Vector3 attackOffset_p3_2 = new Microsoft.Xna.Framework.Vector3(0.0f, -128.0f, 0.0f);
-		private Microsoft.Xna.Framework.Vector3 attackTransition_p3_1 = new Microsoft.Xna.Framework.Vector3(0.0f, 0.0f, 9.0f);
-		private Microsoft.Xna.Framework.Vector3 attackTransition_p3_2 = new Microsoft.Xna.Framework.Vector3(0.0f, 0.0f, -9.0f);
+		private Vector3 attackScale = new Vector3(24.0f, 8.0f, 8.0f);
+		private Vector3 effectScale = new Vector3(200.0f, 200.0f, 200.0f);
+		private Vector4 renderColor = new Vector4(1.0f, 1.0f, 1.0f, 1.0f);
+		private Vector3 collisionEffectRotation = new Vector3(0.0f, 0.0f, 0.0f);
+		private Vector3 collisionEffectScaleFrom = new Vector3(48.0f, 0.0f, 0.0f);
+		private Vector3 collisionEffectScaleTo = new Vector3(0.0f, 128.0f, 0.0f);
+		private Vector4 pointLightColorDead = new Vector4(0.2166f, 0.4345f, 1.0f, 1.0f);
+		private Vector3 center = new Vector3(0.0f, 0.0f, 0.0f);
+		private Vector3 range = new Vector3(0.0f, 0.0f, 0.0f);
+		private Vector3 attackOffset_p1_2 = new Vector3(0.0f, 75.0f, 0.0f);
+		private Vector3 attackOffset_p1_3 = new Vector3(0.0f, -75.0f, 0.0f);
+		private Vector3 attackOffset_p3_1 = new Vector3(0.0f, 128.0f, 0.0f);
+		private Vector3 attackOffset_p3_2 = new Vector3(0.0f, -128.0f, 0.0f);
+		private Vector3 attackTransition_p3_1 = new Vector3(0.0f, 0.0f, 9.0f);
+		private Vector3 attackTransition_p3_2 = new Vector3(0.0f, 0.0f, -9.0f);
 		private AttackPattern_ID0002 attack_p1_1 = new AttackPattern_ID0002();
 		private AttackPattern_ID0000 attack_p1_2 = new AttackPattern_ID0000();
 		private AttackPattern_ID0000 attack_p1_3 = new AttackPattern_ID0000();
@@ -67,19 +71,19 @@ namespace SymphonyEngine {
 			// The patterns share one cycle length of 1140 frames; p2 fires over 420..720 and p3
 			// over 840..1140, so the phases follow one another.
 			attack_p1_1.Initialize(gameCore, 1140, 5, 0, 300, 4.0f, gameCore.textureEnergyballR, null);
-			attack_p1_1.SetParam(0, 0.0f, gameCore.taskGame.Rank(1, 4), 15, 0.0f, 60, 180.0f, 0.0f, Microsoft.Xna.Framework.Vector3.Zero, Microsoft.Xna.Framework.Vector3.Zero);
+			attack_p1_1.SetParam(0, 0.0f, gameCore.taskGame.Rank(1, 4), 15, 0.0f, 60, 180.0f, 0.0f, Vector3.Zero, Vector3.Zero);
 			attack_p1_2.Initialize(gameCore, 1140, gameCore.taskGame.Rank(120, 90), 0, 300, gameCore.taskGame.Rank(4.0f, 6.0f), gameCore.textureEnergyballR, null);
-			attack_p1_2.SetParam(gameCore.taskGame.Rank(0, 2), 10.0f, 4, 7, 0.0f, 0, attackOffset_p1_2, Microsoft.Xna.Framework.Vector3.Zero);
+			attack_p1_2.SetParam(gameCore.taskGame.Rank(0, 2), 10.0f, 4, 7, 0.0f, 0, attackOffset_p1_2, Vector3.Zero);
 			attack_p1_3.Initialize(gameCore, 1140, gameCore.taskGame.Rank(120, 90), 0, 300, gameCore.taskGame.Rank(4.0f, 6.0f), gameCore.textureEnergyballR, null);
-			attack_p1_3.SetParam(gameCore.taskGame.Rank(0, 2), 10.0f, 4, 7, 0.0f, 0, attackOffset_p1_3, Microsoft.Xna.Framework.Vector3.Zero);
+			attack_p1_3.SetParam(gameCore.taskGame.Rank(0, 2), 10.0f, 4, 7, 0.0f, 0, attackOffset_p1_3, Vector3.Zero);
 			attack_p2_1.Initialize(gameCore, 1140, gameCore.taskGame.Rank(10, 5), 420, 720, gameCore.taskGame.Rank(4.0f, 6.0f), gameCore.textureEnergyballR, null);
-			attack_p2_1.SetParam(0, 0.0f, gameCore.taskGame.Rank(1, 4), 15, 0.0f, 0, 45.0f, 12.0f, Microsoft.Xna.Framework.Vector3.Zero, Microsoft.Xna.Framework.Vector3.Zero);
+			attack_p2_1.SetParam(0, 0.0f, gameCore.taskGame.Rank(1, 4), 15, 0.0f, 0, 45.0f, 12.0f, Vector3.Zero, Vector3.Zero);
 			attack_p2_2.Initialize(gameCore, 1140, gameCore.taskGame.Rank(10, 5), 420, 720, gameCore.taskGame.Rank(4.0f, 6.0f), gameCore.textureEnergyballR, null);
-			attack_p2_2.SetParam(0, 0.0f, gameCore.taskGame.Rank(1, 4), 15, 0.0f, 0, 315.0f, -12.0f, Microsoft.Xna.Framework.Vector3.Zero, Microsoft.Xna.Framework.Vector3.Zero);
+			attack_p2_2.SetParam(0, 0.0f, gameCore.taskGame.Rank(1, 4), 15, 0.0f, 0, 315.0f, -12.0f, Vector3.Zero, Vector3.Zero);
 			attack_p3_1.Initialize(gameCore, 1140, 15, 840, 1140, gameCore.taskGame.Rank(4.0f, 6.0f), gameCore.textureEnergyballR, null);
-			attack_p3_1.SetParam(1, 0, 0.0f, gameCore.taskGame.Rank(8, 30), -5.0f, 30, 2.0f, attackOffset_p3_1, attackTransition_p3_1, Microsoft.Xna.Framework.Vector3.Zero);
+			attack_p3_1.SetParam(1, 0, 0.0f, gameCore.taskGame.Rank(8, 30), -5.0f, 30, 2.0f, attackOffset_p3_1, attackTransition_p3_1, Vector3.Zero);
 			attack_p3_2.Initialize(gameCore, 1140, 15, 840, 1140, gameCore.taskGame.Rank(4.0f, 6.0f), gameCore.textureEnergyballR, null);
-			attack_p3_2.SetParam(1, 0, 0.0f, gameCore.taskGame.Rank(8, 30), 5.0f, 30, -2.0f, attackOffset_p3_2, attackTransition_p3_2, Microsoft.Xna.Framework.Vector3.Zero);
+			attack_p3_2.SetParam(1, 0, 0.0f, gameCore.taskGame.Rank(8, 30), 5.0f, 30, -2.0f, attackOffset_p3_2, attackTransition_p3_2, Vector3.Zero);
 			CalculateMatrix(gameCore);
 		}
 
@@ -112,27 +116,27 @@ namespace SymphonyEngine {
 				bool processResult = attack_p3_1.Process(gameCore, gameCore.taskGame.arrayReserveEnemyAttack, attackScale, this, gameCore.taskGame.gameObjectPlayer);
 				// When a p3 pattern reports true it is re-armed with the parameters it starts with.
 				if (processResult == true) {
-					attack_p3_1.SetParam(1, 0, 0.0f, gameCore.taskGame.Rank(8, 30), -5.0f, 30, 2.0f, attackOffset_p3_1, attackTransition_p3_1, Microsoft.Xna.Framework.Vector3.Zero);
+					attack_p3_1.SetParam(1, 0, 0.0f, gameCore.taskGame.Rank(8, 30), -5.0f, 30, 2.0f, attackOffset_p3_1, attackTransition_p3_1, Vector3.Zero);
 				}
 				processResult = attack_p3_2.Process(gameCore, gameCore.taskGame.arrayReserveEnemyAttack, attackScale, this, gameCore.taskGame.gameObjectPlayer);
 				if (processResult == true) {
-					attack_p3_2.SetParam(1, 0, 0.0f, gameCore.taskGame.Rank(8, 30), 5.0f, 30, -2.0f, attackOffset_p3_2, attackTransition_p3_2, Microsoft.Xna.Framework.Vector3.Zero);
+					attack_p3_2.SetParam(1, 0, 0.0f, gameCore.taskGame.Rank(8, 30), 5.0f, 30, -2.0f, attackOffset_p3_2, attackTransition_p3_2, Vector3.Zero);
 				}
 			}
-			position.X = ((float)System.Math.Cos(Microsoft.Xna.Framework.MathHelper.ToRadians(theta)) * range.X) + center.X;
-			position.Y = ((float)System.Math.Sin(Microsoft.Xna.Framework.MathHelper.ToRadians(theta)) * range.Y) + center.Y;
+			position.X = ((float)System.Math.Cos(MathHelper.ToRadians(theta)) * range.X) + center.X;
+			position.Y = ((float)System.Math.Sin(MathHelper.ToRadians(theta)) * range.Y) + center.Y;
 			position.Z = 0.0f;
 			theta += transition;
 			CalculateMatrix(gameCore);
 			return false;
 		}
 
-		public override void Draw(Microsoft.Xna.Framework.GraphicsDeviceManager graphics, Microsoft.Xna.Framework.Content.ContentManager content, GameCore gameCore) {
+		public override void Draw(GraphicsDeviceManager graphics, ContentManager content, GameCore gameCore) {
 			// Skips the shader setup entirely while the boss is fully transparent.
 			if (drawAlpha == 0.0f) {
 				return;
 			}
-			Microsoft.Xna.Framework.Graphics.Effect effect = gameCore.effectEnemy;
+			Effect effect = gameCore.effectEnemy;
 			renderColor.W = drawAlpha;
 			effect.Parameters["matViewProjection"].SetValue(matrixWorldViewProjection);
 			effect.Parameters["Sprite_Tex"].SetValue(gameCore.textureEnemyBoss);
@@ -189,7 +193,7 @@ namespace SymphonyEngine {
 			GameObjectEffect_ID0001 gameObjectEffect = (GameObjectEffect_ID0001)gameCore.taskGame.gameObjectCacheEffect_ID0001.Get();
 			if (gameObjectEffect != null) {
 				// A spark lasts 20 frames and is placed where the bullet hit, not at the boss.
-				gameObjectEffect.Initialize(gameCore, gameObject.position, collisionEffectRotation, collisionEffectScaleFrom, collisionEffectScaleTo, Microsoft.Xna.Framework.Vector4.One, Microsoft.Xna.Framework.Vector4.One, 2 * 30 / 3, gameCore.textureEnergyballY);
+				gameObjectEffect.Initialize(gameCore, gameObject.position, collisionEffectRotation, collisionEffectScaleFrom, collisionEffectScaleTo, Vector4.One, Vector4.One, 2 * 30 / 3, gameCore.textureEnergyballY);
 				gameCore.taskGame.arrayEffect.Add(gameObjectEffect);
 			}
 			gameCore.taskGame.IncrementScore(10);
@@ -198,8 +202,8 @@ namespace SymphonyEngine {
 		}
 
 		private void CalculateMatrix(GameCore gameCore) {
-			Microsoft.Xna.Framework.Matrix matrixViewProjection = gameCore.taskGame.matrixViewProjection;
-			Microsoft.Xna.Framework.Matrix matrixWorld = GameObjectManager.Transform(this);
+			Matrix matrixViewProjection = gameCore.taskGame.matrixViewProjection;
+			Matrix matrixWorld = GameObjectManager.Transform(this);
 			matrixWorldViewProjection = matrixWorld * matrixViewProjection;
 		}
 	}

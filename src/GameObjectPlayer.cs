@@ -429,7 +429,7 @@ namespace SymphonyEngine
             int originY = 36;
 
             // 自機顔
-            gameCore.drawManager.DrawSprite2D(graphics, content, gameCore.effectSprite2D, gameCore.textureFace, originX, originY, 96, 96, 0, 0, 128, 128, Microsoft.Xna.Framework.Graphics.Color.White, SpriteAttribute.None);
+            gameCore.drawManager.DrawSprite2D(graphics, content, gameCore.effectSprite2D, gameCore.textureFace, originX, originY, 96, 96, 0, 0, 128, 128, Color.White, SpriteAttribute.None);
 
             // パワーゲージ
             gameCore.drawManager.DrawGauge(graphics, content, gameCore.effectColor, originX, originY + 96 + 12, 384, 12, (float)this.attackPower / 60f, this.attackPower == 60 ? Color.LightGreen : Color.LightYellow, this.attackPower == 60 ? Color.DarkGreen : Color.Goldenrod, Color.White, Color.Gray, GaugeAttribute.Left);
@@ -442,14 +442,14 @@ namespace SymphonyEngine
                 } else {
                     texture = gameCore.textureLifeEmpty;
                 }
-                gameCore.drawManager.DrawSprite2D(graphics, content, gameCore.effectSprite2D, texture, originX + 96 + 16 + i * 48, originY + 48, 48, 48, 0, 0, 64, 64, Microsoft.Xna.Framework.Graphics.Color.White, SpriteAttribute.None);
+                gameCore.drawManager.DrawSprite2D(graphics, content, gameCore.effectSprite2D, texture, originX + 96 + 16 + i * 48, originY + 48, 48, 48, 0, 0, 64, 64, Color.White, SpriteAttribute.None);
             }
 
 			// 必殺ストック
             for (int i = 0; i < 3; i++) {
                 if (i < this.attackSpecial) {
                     // Stock icons are placed from the bottom edge of a 720 pixel high screen.
-                    gameCore.drawManager.DrawSprite2D(graphics, content, gameCore.effectSprite2D, gameCore.textureSpecialAttack, originX + i * 48, 720 - originY - 64, 48, 48, 0, 0, 64, 64, Microsoft.Xna.Framework.Graphics.Color.White, SpriteAttribute.None);
+                    gameCore.drawManager.DrawSprite2D(graphics, content, gameCore.effectSprite2D, gameCore.textureSpecialAttack, originX + i * 48, 720 - originY - 64, 48, 48, 0, 0, 64, 64, Color.White, SpriteAttribute.None);
                 }
             }
 

@@ -1,3 +1,9 @@
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Audio;
+using Microsoft.Xna.Framework.Content;
+using Microsoft.Xna.Framework.GamerServices;
+using Microsoft.Xna.Framework.Graphics;
+
 namespace SymphonyEngine {
 	/// <summary>
 	/// Credits screen: shows one full-screen image until A or Start is pressed, then hands control
@@ -5,23 +11,23 @@ namespace SymphonyEngine {
 	/// </summary>
 	public class TaskCredit : TaskBase {
 		public InputManager inputManager = new InputManager();
-		private Microsoft.Xna.Framework.Graphics.Color colorFontUpper = new Microsoft.Xna.Framework.Graphics.Color(0, 0, 255, 255);
-		private Microsoft.Xna.Framework.Graphics.Color colorFontLower = new Microsoft.Xna.Framework.Graphics.Color(255, 255, 255, 255);
+		private Color colorFontUpper = new Color(0, 0, 255, 255);
+		private Color colorFontLower = new Color(255, 255, 255, 255);
 		private bool isExit;
 
-		public void Start(Microsoft.Xna.Framework.GraphicsDeviceManager graphics, Microsoft.Xna.Framework.Content.ContentManager content, Microsoft.Xna.Framework.Audio.SoundBank soundBank, GameCore gameCore) {
+		public void Start(GraphicsDeviceManager graphics, ContentManager content, SoundBank soundBank, GameCore gameCore) {
 			isExit = false;
 			inputManager.Initialize(gameCore.currentPlayerIndex);
 		}
 
-		public void End(Microsoft.Xna.Framework.GraphicsDeviceManager graphics, Microsoft.Xna.Framework.Content.ContentManager content, Microsoft.Xna.Framework.Audio.SoundBank soundBank, GameCore gameCore) {
+		public void End(GraphicsDeviceManager graphics, ContentManager content, SoundBank soundBank, GameCore gameCore) {
 		}
 
-		public TaskReturnVal Update(Microsoft.Xna.Framework.GameTime gameTime, Microsoft.Xna.Framework.GraphicsDeviceManager graphics, Microsoft.Xna.Framework.Content.ContentManager content, Microsoft.Xna.Framework.Audio.SoundBank soundBank, GameCore gameCore) {
+		public TaskReturnVal Update(GameTime gameTime, GraphicsDeviceManager graphics, ContentManager content, SoundBank soundBank, GameCore gameCore) {
 			inputManager.Update();
 			// While the system guide overlay is open, input is ignored so a press meant for the
 			// guide does not leave the credits.
-			if (Microsoft.Xna.Framework.GamerServices.Guide.IsVisible == true) {
+			if (Guide.IsVisible == true) {
 				return TaskReturnVal.None;    // Guide表示時はパス
 			}
 			// isExit makes the exit happen once; later frames during the fade return None instead
@@ -36,14 +42,14 @@ namespace SymphonyEngine {
 			return TaskReturnVal.None;
 		}
 
-		public void Draw(Microsoft.Xna.Framework.GameTime gameTime, Microsoft.Xna.Framework.GraphicsDeviceManager graphics, Microsoft.Xna.Framework.Content.ContentManager content, Microsoft.Xna.Framework.Audio.SoundBank soundBank, GameCore gameCore) {
+		public void Draw(GameTime gameTime, GraphicsDeviceManager graphics, ContentManager content, SoundBank soundBank, GameCore gameCore) {
 			// Stretches the 1024x1024 source image over the whole 1280x720 screen.
-			gameCore.drawManager.DrawSprite2D(graphics, content, gameCore.effectSprite2D, gameCore.textureCredit, 0, 0, 1280, 720, 0, 0, 1024, 1024, Microsoft.Xna.Framework.Graphics.Color.White, SpriteAttribute.None);
+			gameCore.drawManager.DrawSprite2D(graphics, content, gameCore.effectSprite2D, gameCore.textureCredit, 0, 0, 1280, 720, 0, 0, 1024, 1024, Color.White, SpriteAttribute.None);
 			// A non-zero task-manager status means a fade is running; the fade parameter 0..1
 			// becomes black alpha 0..255, e.g. 0.5 gives 127.
 			if (gameCore.taskManager.GetStatus() != TaskManagerStatus.None) {
 				byte fadeAlpha = (byte)(gameCore.taskManager.GetFadeParam() * 255.0f);
-				gameCore.drawManager.DrawFade(graphics, content, gameCore.effectColor, new Microsoft.Xna.Framework.Graphics.Color(0, 0, 0, fadeAlpha));
+				gameCore.drawManager.DrawFade(graphics, content, gameCore.effectColor, new Color(0, 0, 0, fadeAlpha));
 			}
 		}
 

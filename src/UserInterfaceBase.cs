@@ -1,3 +1,8 @@
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Audio;
+using Microsoft.Xna.Framework.Content;
+using Microsoft.Xna.Framework.Graphics;
+
 namespace SymphonyEngine {
 	/// <summary>
 	/// Base of framed UI panels: the frame is drawn as a nine-slice from 16-pixel corners, and size
@@ -23,9 +28,9 @@ namespace SymphonyEngine {
 			t[3] = 64.0f;
 		}
 
-		public abstract void Update(Microsoft.Xna.Framework.GameTime gameTime, Microsoft.Xna.Framework.GraphicsDeviceManager graphics, Microsoft.Xna.Framework.Content.ContentManager content, Microsoft.Xna.Framework.Audio.SoundBank soundBank, GameCore gameCore);
+		public abstract void Update(GameTime gameTime, GraphicsDeviceManager graphics, ContentManager content, SoundBank soundBank, GameCore gameCore);
 
-		public abstract void Draw(Microsoft.Xna.Framework.GameTime gameTime, Microsoft.Xna.Framework.GraphicsDeviceManager graphics, Microsoft.Xna.Framework.Content.ContentManager content, Microsoft.Xna.Framework.Audio.SoundBank soundBank, GameCore gameCore);
+		public abstract void Draw(GameTime gameTime, GraphicsDeviceManager graphics, ContentManager content, SoundBank soundBank, GameCore gameCore);
 
 		/// <summary>
 		/// Size rebuilds the nine-slice grid: 16-pixel borders on each side and a stretched middle,
@@ -84,7 +89,7 @@ namespace SymphonyEngine {
 			Message(message, this, param1, param2);
 		}
 
-		public void DrawFrame(Microsoft.Xna.Framework.GameTime gameTime, Microsoft.Xna.Framework.GraphicsDeviceManager graphics, Microsoft.Xna.Framework.Content.ContentManager content, Microsoft.Xna.Framework.Audio.SoundBank soundBank, GameCore gameCore) {
+		public void DrawFrame(GameTime gameTime, GraphicsDeviceManager graphics, ContentManager content, SoundBank soundBank, GameCore gameCore) {
 			// Panels under 32 pixels across or high are not drawn, since the two 16-pixel borders
 			// would overlap.
 			if (((right - left) < 32) || ((bottom - top) < 32)) {
@@ -95,7 +100,7 @@ namespace SymphonyEngine {
 					gameCore.drawManager.DrawSprite2D(graphics, content, gameCore.effectSprite2D, gameCore.textureUserinterfaceFrame,
 						(int)x[j], (int)y[i], (int)x[j + 1] - (int)x[j], (int)y[i + 1] - (int)y[i],
 						(int)t[j], (int)t[i], (int)t[j + 1] - (int)t[j], (int)t[i + 1] - (int)t[i],
-						Microsoft.Xna.Framework.Graphics.Color.White, SpriteAttribute.None);
+						Color.White, SpriteAttribute.None);
 				}
 			}
 		}

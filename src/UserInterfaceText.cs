@@ -1,3 +1,9 @@
+using System.Collections.Generic;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Audio;
+using Microsoft.Xna.Framework.Content;
+using Microsoft.Xna.Framework.Graphics;
+
 namespace SymphonyEngine {
 	/// <summary>
 	/// A framed panel that shows lines of text and turns up and down stick input into Command
@@ -9,13 +15,13 @@ namespace SymphonyEngine {
 			FontDictionary = 1,
 		}
 
-		private System.Collections.Generic.List<string> text = new System.Collections.Generic.List<string>();
+		private List<string> text = new List<string>();
 		private TextMode textMode;
 
-		public override void Update(Microsoft.Xna.Framework.GameTime gameTime, Microsoft.Xna.Framework.GraphicsDeviceManager graphics, Microsoft.Xna.Framework.Content.ContentManager content, Microsoft.Xna.Framework.Audio.SoundBank soundBank, GameCore gameCore) {
+		public override void Update(GameTime gameTime, GraphicsDeviceManager graphics, ContentManager content, SoundBank soundBank, GameCore gameCore) {
 		}
 
-		public override void Draw(Microsoft.Xna.Framework.GameTime gameTime, Microsoft.Xna.Framework.GraphicsDeviceManager graphics, Microsoft.Xna.Framework.Content.ContentManager content, Microsoft.Xna.Framework.Audio.SoundBank soundBank, GameCore gameCore) {
+		public override void Draw(GameTime gameTime, GraphicsDeviceManager graphics, ContentManager content, SoundBank soundBank, GameCore gameCore) {
 			DrawFrame(gameTime, graphics, content, soundBank, gameCore);
 			int x = left + 20;
 			// Text begins 20 pixels inside the frame and 2 pixels lower still, with each line 36
@@ -27,12 +33,12 @@ namespace SymphonyEngine {
 					// the dictionary font uses 32x32 glyphs with no overlap.
 					gameCore.drawManager.DrawText(graphics, content, gameCore.effectSprite2D, gameCore.textureFont,
 						x, y, 20, 32,
-						-4, Microsoft.Xna.Framework.Graphics.Color.White, Microsoft.Xna.Framework.Graphics.Color.White,
+						-4, Color.White, Color.White,
 						text[i]);
 				} else if (textMode == TextMode.FontDictionary) {
 					gameCore.drawManager.DrawText(graphics, content, gameCore.effectSprite2D, gameCore.textureFontJpSet, gameCore.fontDictionary,
 						x, y, 32, 32,
-						0, Microsoft.Xna.Framework.Graphics.Color.White, Microsoft.Xna.Framework.Graphics.Color.White,
+						0, Color.White, Color.White,
 						text[i]);
 				}
 				y += 36;
