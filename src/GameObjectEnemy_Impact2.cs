@@ -125,49 +125,49 @@ namespace SymphonyEngine
             // 攻撃パターンの初期化１
             attack1.Initialize(
                 gameCore,
-                180,            // 1フレームあたりの攻撃数
-                5,              // 攻撃攻撃ディレイ時間
-                0,              // 攻撃生存時間
-                60,             // 攻撃速度
-                4.0f,           // 攻撃サイズ
+                180,            // 1周期のフレーム数
+                5,              // 攻撃間隔
+                0,              // 攻撃開始フレーム
+                60,             // 攻撃終了フレーム
+                4.0f,           // 攻撃速度
                 gameCore.textureEnergyballR,    // 攻撃テクスチャ
                 null            // 攻撃SE
                 );
             attack1.SetParam(
-                0,              // 攻撃判定の発生フレーム
-                0.0f,           // 攻撃判定幅（時間）
-                gameCore.taskGame.Rank(1, 4),   // 攻撃分割数
-                15,             // 発射口（弾の間隔をラジアン（360/n）で指定する）
-                0.0f,           // 発射口向き（変化量）
-                0,              // 向き変化加速度加算から設定変化までの遷移時間
-                120.0f,         // 向き変化加速度加算
-                10.0f,          // 角速度
-                Vector3.Zero,   // 攻撃オフセット
-                Vector3.Zero    // 攻撃向き
+                0,              // 見越す個数
+                0.0f,           // 見越す角度差
+                gameCore.taskGame.Rank(1, 4),   // 攻撃時間
+                15,             // 攻撃間隔
+                0.0f,           // 攻撃逓減率
+                0,              // 攻撃ランダム角度の範囲
+                120.0f,         // 攻撃方向
+                10.0f,          // 攻撃方向（変化量）
+                Vector3.Zero,   // オフセット座標
+                Vector3.Zero    // 移動する方向
                 );
 
             // 攻撃パターンの初期化２
             attack2.Initialize(
                 gameCore,
-                180,            // 1フレームあたりの攻撃数
-                5,              // 攻撃攻撃ディレイ時間
-                0,              // 攻撃生存時間
-                70,             // 攻撃速度
-                4.0f,           // 攻撃サイズ
+                180,            // 1周期のフレーム数
+                5,              // 攻撃間隔
+                0,              // 攻撃開始フレーム
+                70,             // 攻撃終了フレーム
+                4.0f,           // 攻撃速度
                 gameCore.textureEnergyballR,    // 攻撃テクスチャ
                 null            // 攻撃SE
                 );
             attack2.SetParam(
-                0,              // 攻撃判定の発生フレーム
-                0.0f,           // 攻撃判定幅（時間）
-                gameCore.taskGame.Rank(2, 8),   // 攻撃分割数
-                15,             // 発射口（弾の間隔をラジアン（360/n）で指定する）
-                0.0f,           // 発射口向き（変化量）
-                0,              // 向き変化加速度加算から設定変化までの遷移時間
-                255.0f,         // 向き変化加速度加算
-                -10.0f,          // 角速度
-                Vector3.Zero,   // 攻撃オフセット
-                Vector3.Zero    // 攻撃向き
+                0,              // 見越す個数
+                0.0f,           // 見越す角度差
+                gameCore.taskGame.Rank(2, 8),   // 攻撃時間
+                15,             // 攻撃間隔
+                0.0f,           // 攻撃逓減率
+                0,              // 攻撃ランダム角度の範囲
+                255.0f,         // 攻撃方向
+                -10.0f,          // 攻撃方向（変化量）
+                Vector3.Zero,   // オフセット座標
+                Vector3.Zero    // 移動する方向
                 );
 
             // Computes the matrix now so a Draw before the first Move uses the start position.
@@ -244,21 +244,21 @@ namespace SymphonyEngine
                     this,
                     gameCore.taskGame.gameObjectPlayer
                     );
-                // When the pattern reports a change it is reset with the divide of its setup,
-                // scaled by Rank.
+                // When the pattern reports the end of its cycle it is reset with the attack time
+                // of its setup, scaled by Rank.
                 if (change)
                 {
                     attack1.SetParam(
-                        0,              // 攻撃判定の発生フレーム
-                        0.0f,           // 攻撃判定幅（時間）
-                        gameCore.taskGame.Rank(1, 4),   // 攻撃分割数
-                        15,             // 発射口（弾の間隔をラジアン（360/n）で指定する）
-                        0.0f,           // 発射口向き（変化量）
-                        0,              // 向き変化加速度加算から設定変化までの遷移時間
-                        120.0f,         // 向き変化加速度加算
-                        10.0f,          // 角速度
-                        Vector3.Zero,   // 攻撃オフセット
-                        Vector3.Zero    // 攻撃向き
+                        0,              // 見越す個数
+                        0.0f,           // 見越す角度差
+                        gameCore.taskGame.Rank(1, 4),   // 攻撃時間
+                        15,             // 攻撃間隔
+                        0.0f,           // 攻撃逓減率
+                        0,              // 攻撃ランダム角度の範囲
+                        120.0f,         // 攻撃方向
+                        10.0f,          // 攻撃方向（変化量）
+                        Vector3.Zero,   // オフセット座標
+                        Vector3.Zero    // 移動する方向
                         );
                 }
                 change = attack2.Process(
@@ -272,16 +272,16 @@ namespace SymphonyEngine
                 {
                     // Second pattern turns the opposite way (-10) so the two spirals cross.
                     attack2.SetParam(
-                        0,              // 攻撃判定の発生フレーム
-                        0.0f,           // 攻撃判定幅（時間）
-                        gameCore.taskGame.Rank(2, 8),   // 攻撃分割数
-                        15,             // 発射口（弾の間隔をラジアン（360/n）で指定する）
-                        0.0f,           // 発射口向き（変化量）
-                        0,              // 向き変化加速度加算から設定変化までの遷移時間
-                        240.0f,         // 向き変化加速度加算
-                        -10.0f,          // 角速度
-                        Vector3.Zero,   // 攻撃オフセット
-                        Vector3.Zero    // 攻撃向き
+                        0,              // 見越す個数
+                        0.0f,           // 見越す角度差
+                        gameCore.taskGame.Rank(2, 8),   // 攻撃時間
+                        15,             // 攻撃間隔
+                        0.0f,           // 攻撃逓減率
+                        0,              // 攻撃ランダム角度の範囲
+                        240.0f,         // 攻撃方向
+                        -10.0f,          // 攻撃方向（変化量）
+                        Vector3.Zero,   // オフセット座標
+                        Vector3.Zero    // 移動する方向
                         );
                 }
             }
