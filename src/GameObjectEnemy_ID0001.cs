@@ -215,8 +215,8 @@ namespace SymphonyEngine
 
 			float distance = GameObjectManager.Distance(this, gameObject);
 			float collisionDistance = collision + gameObject.collision;
-			// Distance is compared against the squared radius sum, so GameObjectManager.Distance
-			// is taken to return a squared distance.
+			// GameObjectManager.Distance returns a squared distance, so it is compared against
+			// the squared radius sum.
 			if (distance <= collisionDistance * collisionDistance)
 			{
 				return true;

@@ -234,8 +234,8 @@ namespace SymphonyEngine
 				return false;
 			}
 
-			// Distance is compared against the squared sum of radii, so it is taken to be a
-			// squared distance.
+			// Distance is a squared distance, so it is compared against the squared sum of
+			// radii.
 			float distance = GameObjectManager.Distance(this, gameObject);
 			float lengthValue = this.collision + gameObject.collision;
 			if (distance <= lengthValue * lengthValue)

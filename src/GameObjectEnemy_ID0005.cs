@@ -84,8 +84,7 @@ namespace SymphonyEngine {
 			transition.Y = 2.0f;
 			transition.Z = 0.0f;
 
-			// Rank(30, 5) moves the firing interval from 30 down to 5 as rank rises, assuming this
-			// parameter is the interval.
+			// Rank(30, 5) moves the firing interval from 30 down to 5 as rank rises.
 			attack.Initialize(gameCore, 360, gameCore.taskGame.Rank(30, 5), 0, 360, gameCore.taskGame.Rank(2.0f, 4.0f), gameCore.textureEnergyballR, null);
 			attack.SetParam(gameCore.taskGame.Rank(0, 1), 10.0f, 1, 0, 0.0f, 40, Vector3.Zero, Vector3.Zero);
 

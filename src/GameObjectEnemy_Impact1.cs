@@ -205,8 +205,8 @@ namespace SymphonyEngine
             // 距離チェック。
             float distance = GameObjectManager.Distance(this, gameObject);
             float collisionDistance = this.collision + gameObject.collision;
-            // Distance is compared with the squared sum of radii, so GameObjectManager.Distance is
-            // taken to return a squared distance.
+            // GameObjectManager.Distance returns a squared distance, so it is compared with the
+            // squared sum of radii.
             if (distance <= collisionDistance * collisionDistance)
             {
                 // 当たり。

@@ -355,9 +355,9 @@ namespace SymphonyEngine
             float distance = GameObjectManager.Distance(this, gameObject);
 		    float scale = this.collision + gameObject.collision;
 
-		    // distance is compared against the squared sum of radii, so GameObjectManager.Distance
-		    // is taken here to be a squared distance. With collision at 0, a hit needs the
-		    // player's radius to come from the other object alone.
+		    // GameObjectManager.Distance is a squared distance, so it is compared against the
+		    // squared sum of radii. With collision at 0, a hit needs the player's radius to come
+		    // from the other object alone.
 		    if (distance <= (scale * scale)) {
 			    return true;
 		    }

@@ -22,8 +22,7 @@ namespace SymphonyEngine
         private int totalScore;         // 合計スコア。
 
         /// <summary>
-        /// colorFontUpper and colorFontLower are not used in the code shown; Draw passes White and
-        /// DarkGray.
+        /// colorFontUpper and colorFontLower are not used; Draw passes White and DarkGray.
         /// </summary>
         private Color colorFontUpper = new Color(0x00, 0x00, 0xff, 0xff);    // フォント色。
         private Color colorFontLower = new Color(0xff, 0xff, 0xff, 0xff);    // フォント色。

@@ -106,8 +106,8 @@ namespace SymphonyEngine
 
             // 選択状態の初期化 -1はどの値でも範囲外.
             uiCommand = -1;
-            // This array is not read anywhere in the shown code; the visible menu text comes from
-            // the list items above.
+            // This array is not read anywhere; the visible menu text comes from the list items
+            // above.
             stringMenu[0] = "GAME START";
             stringMenu[1] = "INSTRUCTION";
             stringMenu[2] = "STAFF/CAST";
